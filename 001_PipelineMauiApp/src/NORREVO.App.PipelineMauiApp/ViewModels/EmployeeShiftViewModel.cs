@@ -1,0 +1,73 @@
+using NORREVO.App.PipelineMauiApp.DataStore;
+using NORREVO.App.PipelineMauiApp.Models;
+using NORREVO.App.PipelineMauiApp.Services;
+using NORREVO.Entities;
+using Microsoft.Maui.ApplicationModel;
+using Microsoft.Maui.Controls;
+using Microsoft.Maui.Devices;
+using Microsoft.Maui.Storage;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
+
+namespace NORREVO.App.PipelineMauiApp.ViewModels;
+
+class EmployeeShiftViewModel : BaseViewModel, IQueryAttributable
+{
+    public const string ViewName = "EmployeeShiftPage";
+
+    TripleLineItem _selectedItem;
+
+    public EmpScheduleStubEntity EmpShiftSchedule
+	{
+        get => _empShiftSchedule;
+        set => SetProperty(ref _empShiftSchedule, value);
+    }
+    public string EmployeeName
+    {
+        get => _employeeName;
+        set => SetProperty(ref _employeeName, value);
+    }
+    public string ShiftDate
+    {
+        get => _ShiftDate;
+        set => SetProperty(ref _ShiftDate, value);
+    }
+
+    EmpScheduleStubEntity _empShiftSchedule = new EmpScheduleStubEntity();
+    string _employeeName = string.Empty;
+    string _ShiftDate = string.Empty;
+
+
+    public EmployeeShiftViewModel()
+    {
+        Title = "Employee Shift";
+        EmpShiftSchedule = new EmpScheduleStubEntity();      
+    }
+
+    public void OnAppearing()
+    {
+    }
+
+    public override async Task InitializeAsync(object parameter)
+    {
+    }
+
+    public async void ApplyQueryAttributes(IDictionary<string, object> query)
+    {
+        EmployeeName = GlobalData.PactInformation.Employee.Name;
+        ShiftDate = string.Empty;
+
+        string[] data = System.Web.HttpUtility.UrlDecode(query["id"] as string).Split(",", StringSplitOptions.None);
+
+
+        if (data.Count() > 0)
+        {
+            EmpShiftSchedule = await EmpScheduleStubDataStore.GetItemAsync(data[0]);
+            Title = EmpShiftSchedule.SchDate.ToString("ddd MMM d, yy h:mm tt");
+            ShiftDate = EmpShiftSchedule.SchDate.ToString("ddd MMM d, yy");
+        }
+
+    }
+}

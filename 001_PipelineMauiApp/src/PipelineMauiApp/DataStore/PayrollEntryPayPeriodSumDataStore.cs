@@ -1,0 +1,125 @@
+using NORREVO.App.PipelineMauiApp.Models;
+using NORREVO.App.PipelineMauiApp.Modules;
+using NORREVO.App.PipelineMauiApp.Services;
+using NORREVO.Common;
+using NORREVO.Entities;
+using Microsoft.Extensions.Logging;
+using DevExpress.Maui.Editors;
+using DevExpress.Maui.Core.Commands;
+using DevExpress.Maui.Data;
+using NORREVO.App.PipelineMauiApp.v2.Services;
+
+namespace NORREVO.App.PipelineMauiApp.DataStore;
+public class PayrollEntryPayPeriodSumDataStore : IDataStore<TimeSheetPayPeriodSumEntity>
+{
+    static List<TimeSheetPayPeriodSumEntity> entityItems;
+
+    static double refreshMinutes = 30;
+    static DateTime refreshedDateTime = DateTime.Now.AddDays(-1);
+
+    public PayrollEntryPayPeriodSumDataStore()
+    {
+        entityItems = new List<TimeSheetPayPeriodSumEntity>();
+    }
+
+    public async Task<bool> AddItemAsync(TimeSheetPayPeriodSumEntity item)
+    {
+        return await Task.FromResult(false);
+    }
+
+    public async Task<bool> ClearAllItemsAsync(bool f)
+    {
+        entityItems.Clear();
+
+        return await Task.FromResult(true);
+    }
+
+    public async Task<bool> UpdateItemAsync(TimeSheetPayPeriodSumEntity item)
+    {
+        return await Task.FromResult(false);
+    }
+
+    public async Task<bool> DeleteItemAsync(string id)
+    {
+        return await Task.FromResult(false);
+    }
+
+    public async Task<TimeSheetPayPeriodSumEntity> GetItemAsync(string id)
+    {
+        return await Task.FromResult(entityItems.Where((TimeSheetPayPeriodSumEntity s) => s.HEmpPPID.ToString() == id).FirstOrDefault());
+    }
+
+    public async Task<IEnumerable<TimeSheetPayPeriodSumEntity>> GetItemListAsync(string parentId)
+    {
+        return await Task.FromResult(new List<TimeSheetPayPeriodSumEntity>());
+    }
+
+    public async Task<IEnumerable<TimeSheetPayPeriodSumEntity>> GetItemsAsync(bool forceRefresh = false)
+    {
+        var totalMinutes = (DateTime.Now - refreshedDateTime).TotalMinutes;
+
+        if (totalMinutes > refreshMinutes || forceRefresh || entityItems == null || entityItems.Count == 0)
+        {
+            entityItems.Clear();
+            refreshedDateTime = DateTime.Now;
+
+            var daysResp = await PipelineAppWebClient.Client.EmployeeTimeSummaryPayPeriods();
+            if (daysResp.Success)
+            {
+                var days = new List<TimeSheetPayPeriodSumEntity>(await Task.Run(() =>
+                {
+                    return daysResp.Data;
+                }));
+
+                if (days.Count > 0)
+                {
+                    foreach (var day in days)
+                    {
+                        if (day.HEmpPPID.IsNullOrEmptyOrWhitespace())
+                        {
+                            day.HEmpPPID = Guid.NewGuid().ToString();
+                        }
+
+                        entityItems.Add(day);
+                    }
+                }
+            }
+        }
+
+        return await Task.FromResult(entityItems);
+    }
+
+    public IEnumerable<TimeSheetPayPeriodSumEntity> GetItems(bool forceRefresh = false)
+    {
+        var totalMinutes = (DateTime.Now - refreshedDateTime).TotalMinutes;
+
+        if (totalMinutes > refreshMinutes || forceRefresh || entityItems == null || entityItems.Count == 0)
+        {
+            entityItems.Clear();
+            refreshedDateTime = DateTime.Now;
+
+            var daysResp = PipelineAppWebClient.Client.EmployeeTimeSummaryPayPeriods().Result;
+            if (daysResp.Success)
+            {
+                var days = new List<TimeSheetPayPeriodSumEntity>(daysResp.Data);
+
+                if (days.Count > 0)
+                {
+                    foreach (var day in days)
+                    {
+                        entityItems.Add(day);
+                    }
+                }
+            }
+        }
+
+        return entityItems;
+    }
+
+    public async Task<IEnumerable<TimeSheetPayPeriodSumEntity>> GetItemListAlternativeIDAsync(string alternativeID)
+    {
+        var decode = alternativeID.Split("|");
+
+        return await Task.FromResult(new List<TimeSheetPayPeriodSumEntity>());
+    }
+}

@@ -1,0 +1,81 @@
+using NORREVO.App.PipelineMauiApp.DataStore;
+using NORREVO.App.PipelineMauiApp.Models;
+using NORREVO.App.PipelineMauiApp.Pages.TireChecklistR01;
+using NORREVO.App.PipelineMauiApp.Pages.TruckChecklistR03;
+using NORREVO.App.PipelineMauiApp.Services;
+using NORREVO.Entities;
+using Microsoft.Extensions.Configuration;
+using static System.Net.Mime.MediaTypeNames;
+
+
+namespace NORREVO.App.PipelineMauiApp.ViewModels.EquipmentRepairRequest
+{
+    public class ERRRetorqueSubmitViewModel : BaseViewModel
+    {
+        private double _odometer;
+
+        public TireRetorqueEntity Retorque { get; set; } 
+
+
+        public ERRRetorqueSubmitViewModel(TireRetorqueWithEqUnitEntity entity)
+        {
+
+            Retorque = entity;
+            
+        }
+
+        public double Odometer
+        {
+            get => _odometer;
+            set
+            {
+                if (_odometer != value)
+                {
+                    _odometer = value;
+                    OnPropertyChanged(nameof(Odometer));
+                }
+            }
+        }
+
+        public async Task<bool> SubmitRetorque()
+        {
+            try
+            {
+                if (IsBusy) {
+                    return false; }
+
+
+                this.IsBusy = true;
+
+                string? key = Retorque.TireRetorqueKey;
+
+
+
+                Retorque.CompletedOdometer = Odometer;
+
+
+                    ServiceResponse<bool> response = await PipelineAppWebClient.Client?.SubmitTireRetorque(Retorque);
+                    if (response is null || !response.Data)
+                    {
+                        Page? currentPage = Shell.Current as Page;
+                        currentPage?.DisplayAlert("Error", "Error Trying to save retorque", "Ok");
+
+                    }
+                    
+
+                return true;
+            }
+            catch(Exception ex){
+                
+                    Console.WriteLine("Error: " + ex.Message); 
+                    return false;
+                
+            }
+            finally
+            {
+                this.IsBusy = false;
+            }
+
+        }
+    }
+}

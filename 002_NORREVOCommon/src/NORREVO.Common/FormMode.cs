@@ -1,0 +1,9 @@
+namespace NORREVO.Common
+{
+	public enum FormMode
+	{
+		None,
+		AddMode,
+		EditMode,
+	}
+}

@@ -1,0 +1,12 @@
+namespace NORREVO.Common
+{
+	public enum FuelCardStatus
+	{
+		None,
+		Active,
+		OnHold,
+		LostStolen,
+		Expired,
+		Cancelled
+	}
+}

@@ -1,0 +1,7 @@
+namespace NORREVO.Common
+{
+	public interface ILogInfoProvider
+	{
+		string GetLogInfo();
+	}
+}

@@ -1,0 +1,12 @@
+namespace NORREVO.Common
+{
+	public enum JobTypeFilter
+	{
+		All,
+		Hourly,
+		Pile,
+		Drilling,
+		Helical,
+		NotLinkedToBid,
+	}
+}
