@@ -133,3 +133,32 @@ namespace NORREVO.Common
         Other
     }
 }
+
+namespace NORREVO.Common
+{
+    public enum QueryInvoiceStatus
+    {
+        AlreadyInvoiced,
+
+        NeedToInvoice,
+
+        Both
+    }
+
+    public enum QueryDateRange
+    {
+        LastThreeMonths,
+
+        LastSixMonths,
+
+        LastOneYear,
+
+        LastTwoYears,
+
+        LastThreeYears,
+
+        LastFourYears,
+
+        All
+    }
+}

@@ -1,0 +1,12 @@
+using System;
+
+namespace NORREVO.Common
+{
+    public static class DateTimeExtensions
+    {
+        public static string RenderPactDateTimeFormat(this DateTime input)
+        {
+            return input.ToString("MMM dd, yyyy HH:mm tt");
+        }
+    }
+}
