@@ -282,7 +282,7 @@ namespace NORREVO.Common
 
             foreach (string word in words)
             {
-                if (word.Length >= 3 && word.Substring(0, 3).ToUpper() == "NORREVO")
+                if (word.Length >= 7 && word.Substring(0, 7).ToUpper() == "NORREVO")
                 {
                     if (word.Length == 3)
                     {
