@@ -10,15 +10,14 @@ namespace NORREVO.App.PipelineMauiApp.Views;
 
 public partial class TimeApprovalPage : ContentPage
 {
-    public TimeApprovalPage()
-    {
-        InitializeComponent();
-    }
+    private DevExpress.Maui.Controls.DXPopup popup;
+    private MultilineEdit xDenyReason;
+    private DataGridView datagrid;
 
     private void InitializeComponent()
     {
         SetValue(Microsoft.Maui.Controls.PlatformConfiguration.iOSSpecific.Page.UseSafeAreaProperty, true);
-        SetBinding(TitleProperty, "Title");
+        this.SetBinding(TitleProperty, "Title");
 
         var refreshItem = new ToolbarItem
         {
@@ -263,6 +262,7 @@ public partial class TimeApprovalPage : ContentPage
             IsLabelFloating = true
         };
         xDenyReason.SetBinding(TextEditBase.TextProperty, "RejectNote");
+        xDenyReason.TextChanged += CheckDataAgain;
         popupContent.Add(xDenyReason);
 
         var separator = new DXSeparator { Orientation = StackOrientation.Horizontal };
@@ -311,6 +311,30 @@ public partial class TimeApprovalPage : ContentPage
         SetThemeColor(button, DXContentPresenter.IconColorProperty, ThemeColor.OnSurface);
         button.Icon = CreateIcon(glyph, ThemeColor.OnSurface);
         return button;
+    }
+
+    private object LoadDataTemplate()
+    {
+        var grid = new Grid
+        {
+            Padding = new Thickness(5),
+            ColumnDefinitions = { new ColumnDefinition(new GridLength(30)), new ColumnDefinition(GridLength.Star), new ColumnDefinition(GridLength.Auto) },
+            RowDefinitions = { new RowDefinition(GridLength.Auto), new RowDefinition(GridLength.Auto), new RowDefinition(GridLength.Auto) }
+        };
+        var icon = new FontImageSource();
+        icon.SetBinding(FontImageSource.GlyphProperty, "Item.Icon");
+        icon.SetBinding(FontImageSource.ColorProperty, "Item.IconColor");
+        icon.SetBinding(FontImageSource.FontFamilyProperty, "Item.IconFontFamily");
+        grid.Add(new DXImage { WidthRequest = 20, HeightRequest = 20, Source = icon }, 0, 0);
+        string[] paths = { "LeftTopText", "RightTopText", "LeftMiddleText", "RightMiddleText", "LeftBottomText", "RightBottomText" };
+        for (int i = 0; i < paths.Length; i++)
+        {
+            var label = i < 2 ? CreateBoldLabel() : new Label { Margin = new Thickness(10, 0, 0, 0) };
+            label.HorizontalTextAlignment = i % 2 == 0 ? TextAlignment.Start : TextAlignment.End;
+            label.SetBinding(Label.TextProperty, "Item." + paths[i]);
+            grid.Add(label, 1 + i % 2, i / 2);
+        }
+        return grid;
     }
 
     private static Grid CreateRowGrid()

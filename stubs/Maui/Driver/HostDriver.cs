@@ -144,12 +144,12 @@ namespace Microsoft.Maui.Controls.Hosting
             }
             lock (Page.AlertLog)
             {
-                lines.AddRange(Page.AlertLog.Skip(_alerts).Select(a => "Alert: " + a));
+                lines.AddRange(Page.AlertLog.Skip(_alerts).Select(a => "Alert: " + OneLine(a)));
                 _alerts = Page.AlertLog.Count;
             }
             lock (HostLog.Requests)
             {
-                lines.AddRange(HostLog.Requests.Skip(_requests).Select(r => "Request: " + r));
+                lines.AddRange(HostLog.Requests.Skip(_requests).Select(r => "Request: " + OneLine(r)));
                 _requests = HostLog.Requests.Count;
             }
             lock (Errors)
@@ -296,7 +296,7 @@ namespace Microsoft.Maui.Controls.Hosting
         static string Format(object o) => o switch
         {
             null => null,
-            string s => "\"" + s.Replace("\r", "").Replace("\n", "\\n") + "\"",
+            string s => "\"" + OneLine(s) + "\"",
             DateTime d => d.ToString(d.TimeOfDay == TimeSpan.Zero ? "yyyy-MM-dd" : "yyyy-MM-dd HH:mm", CultureInfo.InvariantCulture),
             TimeSpan t => t.ToString(@"hh\:mm", CultureInfo.InvariantCulture),
             IFormattable f => f.ToString(null, CultureInfo.InvariantCulture),
@@ -305,6 +305,8 @@ namespace Microsoft.Maui.Controls.Hosting
             Element => null,
             _ => o.ToString() == o.GetType().FullName ? "{" + o.GetType().Name + "}" : o.ToString()
         };
+
+        static string OneLine(string text) => text.Replace("\r", "").Replace("\n", "\\n");
 
         static List<(string Text, Element View)> Rows(Element e)
         {
@@ -342,8 +344,12 @@ namespace Microsoft.Maui.Controls.Hosting
             {
                 all = all.Where(c => Method(c.E, "Input", typeof(string)) != null).ToList();
             }
-            for (var level = 0; level < 3; level++)
+            for (var level = 0; level < 4; level++)
             {
+                if (level == 3 && !inputs && FindInShell(key) is Element shellItem)
+                {
+                    return (shellItem, null);
+                }
                 var matches = all.Where(c => Matches(c.E, key, level)).ToList();
                 if (matches.Count == 0)
                 {
@@ -363,10 +369,6 @@ namespace Microsoft.Maui.Controls.Hosting
                     return (inRow.E, null);
                 }
                 return r >= 0 && r < matches.Count ? (matches[r].E, null) : throw new InvalidOperationException($"no '{key}' in row {r}");
-            }
-            if (!inputs && FindInShell(key) is Element shellItem)
-            {
-                return (shellItem, null);
             }
             throw new InvalidOperationException($"no {(inputs ? "input" : "element")} named or showing '{key}' on {page?.GetType().Name}");
         }
@@ -410,6 +412,10 @@ namespace Microsoft.Maui.Controls.Hosting
                 return e.StyleId == key || e.AutomationId == key;
             }
             var texts = CaptionNames.Concat(new[] { "DisplayText", "Text", "Content", "Title" }).Select(n => Get(e, n) as string).Where(s => !string.IsNullOrEmpty(s));
+            if (level == 2)
+            {
+                return string.Equals(e.GetType().Name, key, StringComparison.OrdinalIgnoreCase);
+            }
             if (level == 1)
             {
                 return string.Equals(e.StyleId, key, StringComparison.OrdinalIgnoreCase) || texts.Any(t => string.Equals(t.Trim(), key, StringComparison.OrdinalIgnoreCase));

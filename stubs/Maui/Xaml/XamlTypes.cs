@@ -63,10 +63,7 @@ namespace Microsoft.Maui.Controls.Xaml
         public XamlParseException(string message, IXmlLineInfo xmlInfo, Exception innerException = null)
             : base(xmlInfo != null && xmlInfo.HasLineInfo() ? $"Position {xmlInfo.LineNumber}:{xmlInfo.LinePosition}. {message}" : message, innerException)
         {
-            XmlInfo = xmlInfo;
         }
-
-        public IXmlLineInfo XmlInfo { get; }
     }
 }
 
@@ -89,16 +86,11 @@ namespace Microsoft.Maui.Controls.Xaml.Internals
         {
             this.objectAndParents = objectAndParents;
             TargetProperty = targetProperty;
-            Scopes = scopes;
         }
 
         public object TargetObject => objectAndParents[0];
 
         public object TargetProperty { get; }
-
-        public IEnumerable<object> ParentObjects => objectAndParents;
-
-        internal INameScope[] Scopes { get; }
     }
 }
 
@@ -131,23 +123,5 @@ namespace Microsoft.Maui.Controls.Internals
         public static INameScope GetNameScope(object bindable) => bindable != null && Scopes.TryGetValue(bindable, out var s) ? s : null;
 
         public static void SetNameScope(object bindable, INameScope value) => Scopes.AddOrUpdate(bindable, value);
-    }
-}
-
-namespace Microsoft.Maui.Controls
-{
-    public static class NameScopeExtensions
-    {
-        public static T FindByName<T>(this Element element, string name)
-        {
-            for (Element e = element; e != null; e = e.Parent)
-            {
-                if (NameScope.GetNameScope(e) is INameScope scope)
-                {
-                    return (T)scope.FindByName(name);
-                }
-            }
-            return default;
-        }
     }
 }

@@ -1,5 +1,6 @@
 using NORREVO.App.PipelineMauiApp.Models;
 using NORREVO.App.PipelineMauiApp.Services;
+using NORREVO.Common;
 using NORREVO.Entities;
 using Microsoft.Maui.Controls;
 using System;

@@ -1,7 +1,6 @@
 using System.Collections.ObjectModel;
 using System.Web;
 using System.Windows.Input;
-using CommunityToolkit.Maui.Views;
 using NORREVO.App.PipelineMauiApp.Models;
 using NORREVO.App.PipelineMauiApp.Services;
 using NORREVO.Common;

@@ -13,7 +13,6 @@ using System.Threading.Tasks;
 using TimesheetEntry = NORREVO.Entities.MobileTimesheetEntity;
 using Microsoft.Maui.Controls;
 using System.Collections.ObjectModel;
-using DevExpress.Maui.Editors.Internal;
 
 namespace NORREVO.App.PipelineMauiApp.ViewModels
 {

@@ -1,5 +1,4 @@
 using NORREVO.Entities;
-using NORREVO.Entities.Global;
 using NORREVO.App.PipelineMauiApp.Services;
 using System;
 using System.Collections.Generic;

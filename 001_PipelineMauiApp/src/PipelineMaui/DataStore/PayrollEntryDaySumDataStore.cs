@@ -4,7 +4,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using NORREVO.Common;
 using NORREVO.Entities;
-using NORREVO.Entities.Global;
 using NORREVO.App.PipelineMauiApp.Services;
 using System.Collections.Immutable;
 

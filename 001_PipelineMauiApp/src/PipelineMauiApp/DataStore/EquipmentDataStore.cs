@@ -7,7 +7,6 @@ using NORREVO.Entities;
 using NORREVO.App.PipelineMauiApp.Services;
 using Microsoft.Maui.Graphics.Text;
 using System.Net.NetworkInformation;
-using Microsoft.Maui.Controls.Compatibility;
 using Microsoft.Maui.ApplicationModel;
 using Microsoft.VisualBasic.FileIO;
 using System.Security.Policy;

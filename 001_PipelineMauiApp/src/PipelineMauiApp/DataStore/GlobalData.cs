@@ -6,7 +6,6 @@ using Microsoft.Maui.ApplicationModel;
 using Microsoft.Maui.Devices;
 
 using NORREVO.App.PipelineMauiApp;
-using NORREVO.App.PipelineMauiApp.Pages.ViewModels;
 using NORREVO.App.PipelineMauiApp.Models;
 using NORREVO.Entities;
 

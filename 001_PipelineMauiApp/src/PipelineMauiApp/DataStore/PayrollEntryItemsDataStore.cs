@@ -1,13 +1,9 @@
 using NORREVO.App.PipelineMauiApp.Models;
-using NORREVO.App.PipelineMauiApp.Modules;
 using NORREVO.App.PipelineMauiApp.Services;
 using NORREVO.Common;
 using NORREVO.Entities;
 using Microsoft.Extensions.Logging;
 using DevExpress.Maui.Editors;
-using DevExpress.Maui.Core.Commands;
-using DevExpress.Maui.Data;
-using NORREVO.App.PipelineMauiApp.v2.Services;
 
 namespace NORREVO.App.PipelineMauiApp.DataStore;
 public class PayrollEntryItemsDataStore : IDataStore<TimeSheetItemEntity>

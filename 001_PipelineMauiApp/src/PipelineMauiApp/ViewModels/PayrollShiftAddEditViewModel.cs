@@ -1,11 +1,9 @@
 using System.Web;
 using System.Windows.Input;
-using CommunityToolkit.Maui.Alerts;
 using NORREVO.App.PipelineMauiApp.DataStore;
 using NORREVO.App.PipelineMauiApp.Services;
 using NORREVO.Common;
 using NORREVO.Entities;
-using Font = Microsoft.Maui.Font;
 
 namespace NORREVO.App.PipelineMauiApp.ViewModels;
 

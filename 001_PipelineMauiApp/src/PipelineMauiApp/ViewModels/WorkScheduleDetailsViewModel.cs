@@ -109,7 +109,7 @@ namespace NORREVO.App.PipelineMauiApp.ViewModels
 
                         
 
-                        if (e.EmpID == GlobalData.PactInformation!.Employee!.EmployeeID)
+                        if (e.EmpID == GlobalData.PactInformation.Employee!.EmployeeID)
                         {
                             EmployeeName = e.EmployeeName;
                             NotesForEmployee = e.Notes == null ? string.Empty : e.Notes.Trim();

@@ -8,7 +8,6 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Threading.Tasks;
-using static NORREVO.App.PipelineMauiApp.ViewModels.PayrollHistoryPageViewModel;
 
 namespace NORREVO.App.PipelineMauiApp.ViewModels
 {

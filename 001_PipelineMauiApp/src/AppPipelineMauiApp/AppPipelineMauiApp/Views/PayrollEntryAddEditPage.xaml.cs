@@ -12,12 +12,21 @@ public partial class PayrollEntryAddEditPage : ContentPage
 	public PayrollEntryAddEditPage(PayrollEntryAddEditViewModel vm)
 	{
 		InitializeComponent();
+		BindingContext = ViewModel = vm;
+	}
+
+	PayrollEntryAddEditViewModel ViewModel { get; }
+
+	protected override void OnAppearing()
+	{
+		base.OnAppearing();
+		ViewModel.OnAppearing();
 	}
 
 	private void InitializeComponent()
 	{
 		Microsoft.Maui.Controls.PlatformConfiguration.iOSSpecific.Page.SetUseSafeArea(this, true);
-		SetBinding(TitleProperty, "Title");
+		this.SetBinding(TitleProperty, "Title");
 		HideSoftInputOnTapped = true;
 
 		var summaryGrid = new Grid
@@ -307,6 +316,34 @@ public partial class PayrollEntryAddEditPage : ContentPage
 	}
 
 	private static Style PrimaryTextStyle() => (Style)Application.Current.Resources["PrimaryText"];
+
+	private DXCollectionView ItemList;
+
+	private static object LoadItemTemplate()
+	{
+		var grid = new Grid
+		{
+			Padding = new Thickness(0, 5),
+			ColumnDefinitions = { new ColumnDefinition(new GridLength(30)), new ColumnDefinition(GridLength.Star), new ColumnDefinition(GridLength.Auto), new ColumnDefinition(new GridLength(25)) },
+			RowDefinitions = { new RowDefinition(GridLength.Auto), new RowDefinition(GridLength.Auto), new RowDefinition(GridLength.Auto) }
+		};
+		var icon = new FontImageSource();
+		icon.SetBinding(FontImageSource.GlyphProperty, "Icon");
+		icon.SetBinding(FontImageSource.ColorProperty, "IconColor");
+		icon.SetBinding(FontImageSource.FontFamilyProperty, "IconFontFamily");
+		grid.Add(new Image { Source = icon, WidthRequest = 20, HeightRequest = 20 }, 0, 0);
+		string[] paths = { "LeftTopText", "RightTopText", "LeftMiddleText", "RightMiddleText", "LeftBottomText", "RightBottomText" };
+		for (int i = 0; i < paths.Length; i++)
+		{
+			var label = new Label { FontAttributes = i < 2 ? FontAttributes.Bold : FontAttributes.None, HorizontalTextAlignment = i % 2 == 0 ? TextAlignment.Start : TextAlignment.End };
+			label.SetBinding(Label.TextProperty, paths[i]);
+			grid.Add(label, 1 + i % 2, i / 2);
+		}
+		var edit = new Image { Source = CreateIcon("\uE3C9"), WidthRequest = 20, HeightRequest = 20 };
+		edit.SetBinding(VisualElement.IsVisibleProperty, "HasRightIcon");
+		grid.Add(edit, 3, 0);
+		return grid;
+	}
 
 	private static FontImageSource CreateIcon(string glyph)
 	{

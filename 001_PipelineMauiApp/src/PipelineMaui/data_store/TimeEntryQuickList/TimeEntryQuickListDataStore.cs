@@ -4,7 +4,6 @@ using System.Threading.Tasks;
 
 using NORREVO.Common;
 using NORREVO.Entities;
-using NORREVO.Data;
 using NORREVO.App.PipelineMauiApp.Services;
 
 namespace NORREVO.App.PipelineMauiApp.DataStore

@@ -1,7 +1,5 @@
 using NORREVO.App.PipelineMauiApp.DataStore;
 using NORREVO.App.PipelineMauiApp.Models;
-using NORREVO.App.PipelineMauiApp.Pages.TireChecklistR01;
-using NORREVO.App.PipelineMauiApp.Pages.TruckChecklistR03;
 using NORREVO.App.PipelineMauiApp.Services;
 using NORREVO.Entities;
 using Microsoft.Extensions.Configuration;

@@ -1,4 +1,3 @@
-using NORREVO.App.PipelineMauiApp.Helpers;
 using NORREVO.App.PipelineMauiApp.Models;
 using NORREVO.App.PipelineMauiApp.Services;
 using NORREVO.App.PipelineMauiApp.Views;

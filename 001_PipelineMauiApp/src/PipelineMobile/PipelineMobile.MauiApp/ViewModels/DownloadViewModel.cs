@@ -55,7 +55,7 @@ class DownloadViewModel : BaseNotifyViewModel
     public DownloadViewModel(string resource, object @params)
     {
         UriBuilder uriBuilder = new UriBuilder($"{PipelineAppWebClient.Client.BaseAddress?.ToString()}{resource}");
-        uriBuilder.Port = -1;
+        if (uriBuilder.Uri.IsDefaultPort) uriBuilder.Port = -1;
 
 
         var query = HttpUtility.ParseQueryString(uriBuilder.Query);

@@ -20,7 +20,7 @@ namespace NORREVO.App.PipelineMauiApp.Services
             {
                 if (_Client is null)
                 {
-                    _Client = new PipelineAppWebClient("https://pipeline.example/");
+                    _Client = new PipelineAppWebClient(Preferences.Default.Get("PipelineServerUrl", "https://pipeline.example/"));
                 }
                 return _Client;
             }

@@ -1,0 +1,6 @@
+namespace NORREVO.App.PipelineMauiApp.Services;
+
+public static class Crashes
+{
+    public static void LogException(this Exception ex) => PipelineAppWebClient.LogException(ex);
+}

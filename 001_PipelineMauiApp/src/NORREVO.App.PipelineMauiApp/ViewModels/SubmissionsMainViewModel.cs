@@ -1,0 +1,9 @@
+namespace NORREVO.App.PipelineMauiApp.ViewModels;
+
+public class SubmissionsMainViewModel : BaseViewModel
+{
+    public SubmissionsMainViewModel()
+    {
+        Title = "Submissions";
+    }
+}
