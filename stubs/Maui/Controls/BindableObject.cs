@@ -270,11 +270,11 @@ namespace Microsoft.Maui.Controls
             OnPropertyChanging(property.PropertyName);
             slot.Value = value;
             slot.HasValue = true;
-            Changed(property, old, value);
             if (!fromBinding)
             {
                 slot.Binding?.TargetChanged(value);
             }
+            Changed(property, old, value);
         }
 
         void Changed(BindableProperty property, object old, object value)

@@ -53,8 +53,7 @@ public class BaseViewModel : BaseNotifyViewModel
         var original = new MemoryStream();
         await stream.CopyToAsync(original);
         original.Position = 0;
-        using var bitmap = SKBitmap.Decode(original);
-        original.Position = 0;
+        using var bitmap = SKBitmap.Decode(original.ToArray());
         if (bitmap == null)
             return original;
 
