@@ -11,7 +11,7 @@ namespace PipelineServer
     {
         public const string DefaultUrl = "http://127.0.0.1:5080";
 
-        static readonly string[] Anonymous = { "Login", "RefreshToken", "SendPasswordResetCode", "CheckPasswordResetCode", "ResetUserPasswordWithTwoFactor", "SendEmployeeNumber" };
+        static readonly string[] Anonymous = { "Login", "RefreshToken", "SendPasswordResetCode", "CheckPasswordResetCode", "ResetUserPasswordWithTwoFactor", "SendEmployeeNumber", "JobListing", "AllLocations" };
 
         public static void Main(string[] args) => Build(args).Run();
 

@@ -49,6 +49,7 @@ public partial class MainPage : Shell
 
             case "Logout":
                 await PipelineAppWebClient.Client.Logout();
+                await RefreshFlyoutItemsVisible();
                 await Shell.Current.GoToAsync("//HomePage");
                 break;
         }
