@@ -345,8 +345,16 @@ namespace DevExpress.Maui.Editors
         {
             if (IsEnabled)
             {
+                // the list shows as its own page over the form: the form disappears, and appears again once the item is chosen
+                var page = Parent;
+                while (page != null && page is not Page)
+                {
+                    page = page.Parent;
+                }
                 Focus();
+                (page as Page)?.SendDisappearing();
                 SelectedItem = ComboBoxEdit.Pick(ItemsSource, text, null) ?? SelectedItem;
+                (page as Page)?.SendAppearing();
                 Unfocus();
             }
         }

@@ -70,6 +70,7 @@ namespace NORREVO.App.PipelineMauiApp
             Routing.RegisterRoute(typeof(WorkScheduleDetailsPage).FullName, typeof(WorkScheduleDetailsPage));
             Routing.RegisterRoute(typeof(EmployeeShiftPage).FullName, typeof(EmployeeShiftPage));
             Routing.RegisterRoute(typeof(EmpScheduleStatHolidaysPage).FullName, typeof(EmpScheduleStatHolidaysPage));
+            Routing.RegisterRoute(typeof(ERRViewRequestsPage).FullName, typeof(ERRViewRequestsPage));
 
             MainPage = new MainPage();
         }

@@ -158,7 +158,7 @@ namespace Microsoft.Maui.Controls
 
         protected void SetFallback()
         {
-            SetTarget(Binding.FallbackValue ?? Property.DefaultValue);
+            SetTarget(Binding.FallbackValue ?? Property.DefaultValueCreator?.Invoke(Target) ?? Property.DefaultValue);
         }
     }
 

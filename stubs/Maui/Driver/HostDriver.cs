@@ -363,7 +363,7 @@ namespace Microsoft.Maui.Controls.Hosting
                 {
                     return r >= 0 && r < rows.Count ? (matches[0].E, r) : throw new InvalidOperationException($"'{key}' has no row {r} ({rows.Count} rows)");
                 }
-                var inRow = matches.FirstOrDefault(m => m.Row == r);
+                var inRow = matches.Where(m => m.Row == r).OrderBy(m => m.E is View v && v.GestureRecognizers.Count > 0 ? 0 : 1).FirstOrDefault();
                 if (inRow.E != null)
                 {
                     return (inRow.E, null);

@@ -53,7 +53,8 @@ public class BaseViewModel : BaseNotifyViewModel
         var original = new MemoryStream();
         await stream.CopyToAsync(original);
         original.Position = 0;
-        using var bitmap = SKBitmap.Decode(original.ToArray());
+        using var codec = SKCodec.Create(new SKMemoryStream(original.ToArray()));
+        using var bitmap = codec == null ? null : SKBitmap.Decode(codec);
         if (bitmap == null)
             return original;
 
