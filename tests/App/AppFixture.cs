@@ -1,5 +1,9 @@
 using Microsoft.AspNetCore.Builder;
+using Microsoft.Maui.Controls.Hosting;
 using Microsoft.Maui.Storage;
+using NORREVO.App.PipelineMauiApp;
+using NORREVO.App.PipelineMauiApp.Services;
+using NORREVO.App.PipelineMauiApp.Views;
 using PipelineServer;
 using Xunit;
 
@@ -24,6 +28,20 @@ namespace NORREVO.Pipeline.Tests.App
             server = await PipelineServerApp.StartAsync();
             Url = server.Address();
             Preferences.Default.Set("PipelineServerUrl", Url);
+        }
+
+        // The app started afresh after the app's own Logout, then logged in on its LoginPage as a user does.
+        public HostDriver LogIn(string user, string password)
+        {
+            var driver = new HostDriver();
+            driver.Run(async () => await PipelineAppWebClient.Client.Logout());
+            driver.Start(MauiProgram.CreateMauiApp());
+            driver.Go("LoginPage");
+            driver.Type("User", user);
+            driver.Type("Pass", password);
+            driver.Tap("loginButton");
+            Assert.IsType<HomeLoggedInPage>(driver.CurrentPage);
+            return driver;
         }
 
         public async Task DisposeAsync()
