@@ -2,6 +2,7 @@ using Microsoft.Maui.Controls.Hosting;
 using Microsoft.Maui.Storage;
 using NORREVO.App.PipelineMauiApp;
 using NORREVO.App.PipelineMauiApp.DataStore;
+using NORREVO.App.PipelineMauiApp.Services;
 using NORREVO.App.PipelineMauiApp.Views;
 using NORREVO.Entities;
 using NORREVO.Pipeline.HttpClient;
@@ -20,6 +21,7 @@ namespace NORREVO.Pipeline.Tests.App
         public async Task StartGoesHomeWithoutAStoredTokenAndLoggedInWithOne()
         {
             var driver = new HostDriver();
+            driver.Run(async () => await PipelineAppWebClient.Client.Logout());
             driver.Start(MauiProgram.CreateMauiApp());
             Assert.IsType<HomePage>(driver.CurrentPage);
             Assert.DoesNotContain("Time Sheets", driver.Print());
