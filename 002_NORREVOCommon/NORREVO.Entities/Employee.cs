@@ -16,6 +16,7 @@ namespace NORREVO.Entities
         public string HomeEmail { get; set; }
         public string HomePhone { get; set; }
         public string HomeCell { get; set; }
+        public string Emergency1ContactName { get; set; }
         public string Emergency1ContactRelation { get; set; }
         public string Emergency1ContactPhone1 { get; set; }
         public string Emergency1ContactPhone2 { get; set; }

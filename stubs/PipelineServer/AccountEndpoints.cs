@@ -77,7 +77,7 @@ namespace PipelineServer
                 }
                 (p.HomeAddress, p.HomeCity, p.HomeProv, p.HomePostalCode, p.HomeEmail, p.HomePhone, p.HomeCell) =
                     (m.Address, m.City, m.Province, m.PostalCode, m.PersonalEmail, m.HomePhone, m.HomeCell);
-                (p.Emergency1ContactRelation, p.Emergency1ContactPhone1, p.Emergency1ContactPhone2) = (m.C1Relation, m.C1PhoneNo, m.C1PhoneNo2);
+                (p.Emergency1ContactName, p.Emergency1ContactRelation, p.Emergency1ContactPhone1, p.Emergency1ContactPhone2) = (m.C1Name, m.C1Relation, m.C1PhoneNo, m.C1PhoneNo2);
                 (p.Emergency2ContactName, p.Emergency2ContactRelation, p.Emergency2ContactPhone1, p.Emergency2ContactPhone2) = (m.C2Name, m.C2Relation, m.C2PhoneNo, m.C2PhoneNo2);
                 Console.WriteLine($"[PipelineServer] Profile update request from {Me(c).UserName}");
                 return Ok(true);

@@ -331,7 +331,7 @@ namespace PipelineServer
             {
                 problem = $"You already asked for time off from {clash.StartingDate:MMM d} to {clash.EndingDate:MMM d}.";
             }
-            else if (asked + (emp.EmployeeType == ExplorerEmployeeType.Hourly ? 0 : m.UnpaidDaysRequested ?? 0) <= 0)
+            else if (!m.Bereavement && asked + (emp.EmployeeType == ExplorerEmployeeType.Hourly ? 0 : m.UnpaidDaysRequested ?? 0) <= 0)
             {
                 problem = $"Enter the {emp.Unit} you are asking for.";
             }

@@ -224,10 +224,15 @@ namespace NORREVO.Pipeline.Tests.App
             driver.Type("postalCode", "T9E-0B3");
             driver.Type("cellPhone", "587-555-0179");
             driver.Type("Address", "14 Sunset Blvd");
+            driver.Type("Name", "Robin Beck");
             Assert.StartsWith("Success: Your information update request has been submitted", Alert(driver, "Request Information Update"));
             var profile = (await PipelineAppWebClient.Client.MyProfile()).Data;
             Assert.Equal(("14 Sunset Blvd", "T9E-0B3", "587-555-0179"), (profile.HomeAddress, profile.HomePostalCode, profile.HomeCell));
+            driver.Back();
+            driver.Tap("Update Profile");
+            Assert.Contains("Label \"Emergency Contact 1\"" + Environment.NewLine + "TextEdit [Name] \"Robin Beck\"", driver.Print());
 
+            driver.Type("Name", "Dana Beck");
             driver.Type("postalCode", "T9E-0B2");
             driver.Type("cellPhone", "587-555-0177");
             driver.Type("Address", "12 Sunset Blvd");

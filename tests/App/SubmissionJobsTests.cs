@@ -95,8 +95,7 @@ namespace NORREVO.Pipeline.Tests.App
         public void ScannedReceiptIsPrefilledFromTheServersReadingAndCanBeDeleted()
         {
             var day = DateTime.Today.AddDays(-1);
-            var receipt = Path.Combine(folder, "receipt.txt");
-            File.WriteAllText(receipt, $"HUSKY TRAVEL CENTRE\nUnit PU318\nDate {day:yyyy-MM-dd}\nLitres: 61.5\nTotal: $99.80\n");
+            var receipt = Png($"HUSKY TRAVEL CENTRE\nUnit PU318\nDate {day:yyyy-MM-dd}\nLitres: 61.5\nTotal: $99.80\n");
             var driver = fixture.LogIn("jmorin", "Pipeline1");
             driver.Tap("Submissions");
             driver.Tap("Autoscan Fuel Receipt");
@@ -163,7 +162,8 @@ namespace NORREVO.Pipeline.Tests.App
             driver.Type("TransferToEdit", "FT505");
             driver.Type("FuelAmountEdit", "30");
             Assert.Contains("#StatusLabel \"Transfer From Unit can not be the same as Transfer To Unit\"", driver.Print());
-            driver.Type("TransferToEdit", "EX422");
+            driver.Type("TransferToEdit", "EX410");
+            driver.Type("HourMeterEdit", "4321.5");
             driver.Type("TransferDateEdit", DateTime.Today.AddDays(3).ToString("yyyy-MM-dd"));
             var form = driver.Print();
             Assert.Contains("#StatusLabel \"Date Error - Time travel doesn't exist", form);
@@ -175,9 +175,10 @@ namespace NORREVO.Pipeline.Tests.App
             Assert.Equal("Success: Fuel transfer submitted [OK] -> OK", Page.AlertLog.Single());
             driver.Tap("Receipts Submitted");
             var list = driver.Print();
-            Assert.Contains("Transfer FT505 to EX422", list);
-            driver.Tap("DXImage", Row(list, "Transfer FT505 to EX422"));
-            Assert.DoesNotContain("Transfer FT505 to EX422", driver.Print());
+            Assert.Contains("Transfer FT505 to EX410", list);
+            Assert.Contains("Hour Meter: 4,321.5 hrs", list);
+            driver.Tap("DXImage", Row(list, "Transfer FT505 to EX410"));
+            Assert.DoesNotContain("Transfer FT505 to EX410", driver.Print());
         }
 
         [Fact]
@@ -267,16 +268,26 @@ namespace NORREVO.Pipeline.Tests.App
             Assert.Matches("Total Hours:\"\\s+Label \"10.5\"", driver.Print());
         }
 
-        private string Png()
+        // A small picture; with text, the text rides in a tEXt chunk after the header, where a re-encoding loses it.
+        private string Png(string text = null)
         {
             var path = Path.Combine(folder, Guid.NewGuid().ToString("N") + ".png");
             using var bitmap = new SKBitmap(8, 8);
             bitmap.Erase(SKColors.OrangeRed);
             using var image = SKImage.FromBitmap(bitmap);
             using var data = image.Encode(SKEncodedImageFormat.Png, 100);
-            File.WriteAllBytes(path, data.ToArray());
+            var bytes = data.ToArray().ToList();
+            if (text != null)
+            {
+                var chunk = System.Text.Encoding.Latin1.GetBytes("tEXtComment\0" + text);
+                var crc = ~chunk.Aggregate(~0u, (c, b) => Enumerable.Range(0, 8).Aggregate(c ^ b, (x, _) => (x >> 1) ^ (0xEDB88320u & (0u - (x & 1)))));
+                bytes.InsertRange(33, BigEndian(chunk.Length - 4).Concat(chunk).Concat(BigEndian((int)crc)));
+            }
+            File.WriteAllBytes(path, bytes.ToArray());
             return path;
         }
+
+        private static byte[] BigEndian(int value) => BitConverter.GetBytes(System.Buffers.Binary.BinaryPrimitives.ReverseEndianness(value));
 
         // The list row that shows the text.
         private static int Row(string print, string text) =>

@@ -231,7 +231,8 @@ namespace NORREVO.Pipeline.Tests.App
         public void ScheduleListShowsMyWorkSchedulesAndOpensOne()
         {
             var driver = fixture.LogIn("jmorin", "Pipeline1");
-            driver.Go(typeof(EmployeeScheduleListPage).FullName);
+            driver.Tap("Schedule");
+            driver.Tap("List");
             Assert.IsType<EmployeeScheduleListPage>(driver.CurrentPage);
             var page = driver.Print().Replace("\r", "");
             Assert.DoesNotContain("No schedule items", page);

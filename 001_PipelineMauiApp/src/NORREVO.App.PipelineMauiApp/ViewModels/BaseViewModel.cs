@@ -55,7 +55,7 @@ public class BaseViewModel : BaseNotifyViewModel
         original.Position = 0;
         using var codec = SKCodec.Create(new SKMemoryStream(original.ToArray()));
         using var bitmap = codec == null ? null : SKBitmap.Decode(codec);
-        if (bitmap == null)
+        if (bitmap == null || Math.Max(bitmap.Width, bitmap.Height) <= maxSide)
             return original;
 
         double scale = Math.Min(1.0, (double)maxSide / Math.Max(bitmap.Width, bitmap.Height));

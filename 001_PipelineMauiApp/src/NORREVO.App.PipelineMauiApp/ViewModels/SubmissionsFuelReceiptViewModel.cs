@@ -264,7 +264,7 @@ public class SubmissionsFuelReceiptViewModel : BaseViewModel, IQueryAttributable
         }
         else
         {
-            stub = EquipStubTransferFromList.Where(x => x.NORREVOUnitNo == Transaction.TransferTo).FirstOrDefault();
+            stub = EquipStubList.Where(x => x.NORREVOUnitNo == Transaction.TransferTo).FirstOrDefault();
         }
         if (stub != null && stub.EqID.IsNotNullOrEmptyOrWhitespace())
         {
@@ -316,6 +316,7 @@ public class SubmissionsFuelReceiptViewModel : BaseViewModel, IQueryAttributable
         StatusIcon = "\ue161";
         StatusIconColor = Colors.Green;
         ShowStatus = true;
+        var fuelAmount = Transaction.FuelAmount; // kept as typed, so a resubmit converts it only once
         try
         {
             Transaction.FuelAmount = FuelUnit == FuelUnitEnum.L ? Transaction.FuelAmount :
@@ -386,6 +387,7 @@ public class SubmissionsFuelReceiptViewModel : BaseViewModel, IQueryAttributable
         }
         finally
         {
+            Transaction.FuelAmount = fuelAmount;
             SubmitEnabled = true;
             this.IsBusy = false;
             IsSaving = false;

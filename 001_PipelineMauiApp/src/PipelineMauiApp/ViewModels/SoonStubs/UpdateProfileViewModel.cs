@@ -39,7 +39,7 @@ namespace NORREVO.App.PipelineMauiApp.ViewModels
             Email = entity.HomeEmail;
             HomePhone = getPhoneNumber(entity.HomePhone);
             CellPhone = entity.HomeCell;
-            C1Name = entity.Name;
+            C1Name = entity.Emergency1ContactName;
             C1Relation = entity.Emergency1ContactRelation;
             C1Phone1 = getPhoneNumber(entity.Emergency1ContactPhone1);
             C1Phone2 = getPhoneNumber(entity.Emergency1ContactPhone2);

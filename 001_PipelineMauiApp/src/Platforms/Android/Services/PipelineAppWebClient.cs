@@ -290,15 +290,15 @@ namespace NORREVO.App.PipelineMauiApp.Services
             {
                 try
                 {
-                    if (await SecureStorage.GetAsync("DUserIdPact") is not null)
+                    if (await SecureStorage.GetAsync("DeviceIdPact") is not null)
                     {
                         GlobalData.DeviceInformation.DUserIdPact =
-                    (await SecureStorage.GetAsync("DUserIdPact")).ToString();
+                    (await SecureStorage.GetAsync("DeviceIdPact")).ToString();
                     }
                     else
                     {
                         GlobalData.DeviceInformation.DUserIdPact = Microsoft.Maui.Devices.DeviceInfo.Current.Idiom.ToString() + "-" + Guid.NewGuid().ToString();
-                        await SecureStorage.SetAsync("DUserIdPact", GlobalData.DeviceInformation.DUserIdPact);
+                        await SecureStorage.SetAsync("DeviceIdPact", GlobalData.DeviceInformation.DUserIdPact);
                     }
 
                 }
