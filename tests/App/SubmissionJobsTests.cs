@@ -1,3 +1,5 @@
+using System.Buffers.Binary;
+using System.IO.Hashing;
 using System.Text.RegularExpressions;
 using Microsoft.Maui.ApplicationModel;
 using Microsoft.Maui.ApplicationModel.Communication;
@@ -280,14 +282,15 @@ namespace NORREVO.Pipeline.Tests.App
             if (text != null)
             {
                 var chunk = System.Text.Encoding.Latin1.GetBytes("tEXtComment\0" + text);
-                var crc = ~chunk.Aggregate(~0u, (c, b) => Enumerable.Range(0, 8).Aggregate(c ^ b, (x, _) => (x >> 1) ^ (0xEDB88320u & (0u - (x & 1)))));
-                bytes.InsertRange(33, BigEndian(chunk.Length - 4).Concat(chunk).Concat(BigEndian((int)crc)));
+                var framed = new byte[chunk.Length + 8];
+                BinaryPrimitives.WriteInt32BigEndian(framed, chunk.Length - 4);
+                chunk.CopyTo(framed, 4);
+                BinaryPrimitives.WriteUInt32BigEndian(framed.AsSpan(chunk.Length + 4), Crc32.HashToUInt32(chunk));
+                bytes.InsertRange(33, framed);
             }
             File.WriteAllBytes(path, bytes.ToArray());
             return path;
         }
-
-        private static byte[] BigEndian(int value) => BitConverter.GetBytes(System.Buffers.Binary.BinaryPrimitives.ReverseEndianness(value));
 
         // The list row that shows the text.
         private static int Row(string print, string text) =>

@@ -58,7 +58,7 @@ public class BaseViewModel : BaseNotifyViewModel
         if (bitmap == null || Math.Max(bitmap.Width, bitmap.Height) <= maxSide)
             return original;
 
-        double scale = Math.Min(1.0, (double)maxSide / Math.Max(bitmap.Width, bitmap.Height));
+        double scale = (double)maxSide / Math.Max(bitmap.Width, bitmap.Height);
         using var resized = bitmap.Resize(new SKImageInfo((int)(bitmap.Width * scale), (int)(bitmap.Height * scale)), new SKSamplingOptions(SKFilterMode.Linear));
         using var data = SKImage.FromBitmap(resized ?? bitmap).Encode(SKEncodedImageFormat.Jpeg, 80);
         return new MemoryStream(data.ToArray());
