@@ -69,10 +69,17 @@ namespace NORREVO.Pipeline.Tests.Common
         public void EmployeeAndFuelCardSecretsRoundTrip()
         {
             System.Globalization.CultureInfo.CurrentCulture = System.Globalization.CultureInfo.InvariantCulture;
+            foreach (string name in new[] { "EMPLOYEE_DL", "EMPLOYEE_SN", "EMPLOYEE_BD", "FUELCARD_CN", "FUELCARD_PN" })
+                Environment.SetEnvironmentVariable("NORREVO_" + name + "_KEY", (name + "_key_from_setting").PadRight(32, '0'));
             string sin = "123456789", bds = null, dl = "AB-1234", blank = " ", none = null;
             DateTime? bd = new DateTime(1980, 2, 29), noDate = null;
             Employee.GetEncryptedSI(ref sin, ref bds, ref bd, ref dl);
             Assert.Equal((Employee.EncryptDLicense("AB-1234"), Employee.EncryptBDay(bd)), (dl, bds));
+            using (Aes aes = Aes.Create())
+            {
+                aes.Key = Encoding.ASCII.GetBytes(Environment.GetEnvironmentVariable("NORREVO_EMPLOYEE_DL_KEY"));
+                Assert.Equal("AB-1234", Encoding.UTF8.GetString(aes.DecryptCbc(Convert.FromBase64String(dl), new byte[16])));
+            }
             Assert.Equal(("123456789", "AB-1234", "1980-Feb-29"), (Employee.DecryptSIN(sin), Employee.DecryptDriversLicense(dl), Employee.DecryptBirthdate(bds)));
             bd = null;
             Employee.GetDecryptedSI(ref sin, ref bds, ref bd, ref dl);

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
@@ -14,7 +15,7 @@ namespace NORREVO.Common
     /// </summary>
     public static class EnumerationExtensions
     {
-        private static readonly Dictionary<Type, List<string>> DescriptionCache = new Dictionary<Type, List<string>>();
+        private static readonly ConcurrentDictionary<Type, List<string>> DescriptionCache = new ConcurrentDictionary<Type, List<string>>();
 
         public static List<string> AttributeDescriptions(Type genericEnumerationType)
         {
@@ -29,7 +30,7 @@ namespace NORREVO.Common
                     descriptions.Add(att.Description);
                 }
             }
-            DescriptionCache.Add(genericEnumerationType, descriptions);
+            DescriptionCache.TryAdd(genericEnumerationType, descriptions);
             return descriptions;
         }
 
@@ -39,7 +40,7 @@ namespace NORREVO.Common
         /// statically cached, and called frequently, a cachedDescriptions 
         /// dictionary caches the descriptions
         /// </summary>
-        private static readonly Dictionary<(Enum enum_, string enum_as_string), string> cachedDescriptions = new Dictionary<(Enum enum_, string enum_as_string), string>();
+        private static readonly ConcurrentDictionary<(Enum enum_, string enum_as_string), string> cachedDescriptions = new ConcurrentDictionary<(Enum enum_, string enum_as_string), string>();
         public static string Description(this Enum value)
         {
             if (cachedDescriptions.TryGetValue((value, $"{value}"), out var description)) return description;

@@ -552,9 +552,9 @@ namespace NORREVO.Common
 
         public class EmployeeSecurity
         {
-            readonly static byte[] tmp1 = ConvertStringToArryOfByte("EMPLOYEE_DL_KEY_PLACEHOLDER_0001");
-            readonly static byte[] tmp2 = ConvertStringToArryOfByte("EMPLOYEE_SN_KEY_PLACEHOLDER_0002");
-            readonly static byte[] tmp3 = ConvertStringToArryOfByte("EMPLOYEE_BD_KEY_PLACEHOLDER_0003");
+            static byte[] tmp1 => ConvertStringToArryOfByte(Environment.GetEnvironmentVariable("NORREVO_EMPLOYEE_DL_KEY"));
+            static byte[] tmp2 => ConvertStringToArryOfByte(Environment.GetEnvironmentVariable("NORREVO_EMPLOYEE_SN_KEY"));
+            static byte[] tmp3 => ConvertStringToArryOfByte(Environment.GetEnvironmentVariable("NORREVO_EMPLOYEE_BD_KEY"));
 
 
             public static void GetDecryptedSI(ref string SIN, ref string BirthDateString, ref DateTime? birthDate, ref string DriversLicense)
@@ -670,9 +670,9 @@ namespace NORREVO.Common
 
         public class FuelCardSecurity
         {
-            readonly static byte[] tmp1 = ConvertStringToArryOfByte("FUELCARD_CN_KEY_PLACEHOLDER_0001");
-            readonly static byte[] tmp2 = ConvertStringToArryOfByte("FUELCARD_PN_KEY_PLACEHOLDER_0002");
-            readonly static byte[] tmp3 = ConvertStringToArryOfByte("FUELCARD_XX_KEY_PLACEHOLDER_0003");
+            static byte[] tmp1 => ConvertStringToArryOfByte(Environment.GetEnvironmentVariable("NORREVO_FUELCARD_CN_KEY"));
+            static byte[] tmp2 => ConvertStringToArryOfByte(Environment.GetEnvironmentVariable("NORREVO_FUELCARD_PN_KEY"));
+            static byte[] tmp3 => ConvertStringToArryOfByte(Environment.GetEnvironmentVariable("NORREVO_FUELCARD_XX_KEY"));
 
 
             public static string GetDecryptedCardNumber(string CardNumber)
