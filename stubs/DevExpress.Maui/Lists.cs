@@ -221,7 +221,7 @@ namespace DevExpress.Maui.DataGrid
         protected override void BuildRows(List<DXRow> rows, List<object> items)
         {
             var templates = Columns.OfType<TemplateColumn>().ToList();
-            var display = templates.FirstOrDefault(c => c.IsVisible) ?? templates.FirstOrDefault();
+            var display = templates.FirstOrDefault(c => c.IsVisible);
             var grouped = Columns.FirstOrDefault(c => c.IsGrouped && !string.IsNullOrEmpty(c.FieldName));
             DXRow ItemRow(object item) => new(item, null, null, false) { View = CreateView(display?.DisplayTemplate, item, new CellData(item)) };
             if (grouped == null)

@@ -1,4 +1,5 @@
 using Microsoft.AspNetCore.Builder;
+using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Maui.Controls.Hosting;
 using Microsoft.Maui.Storage;
 using NORREVO.App.PipelineMauiApp;
@@ -21,6 +22,9 @@ namespace NORREVO.Pipeline.Tests.App
         private WebApplication server;
 
         public string Url { get; private set; }
+
+        // The server's data, for what another user or device changes while the app is open.
+        public Store Store => server.Services.GetRequiredService<Store>();
 
         public async Task InitializeAsync()
         {

@@ -79,10 +79,8 @@ namespace NORREVO.Pipeline.Tests.App
             Page.AlertLog.Clear();
             driver.Tap("SUBMIT");
             Assert.Equal("Error: Error Trying to save retorque [Ok] -> Ok", Page.AlertLog.Single());
+            Assert.IsType<ERRRetorqueSubmitPage>(driver.CurrentPage);
 
-            driver.Tap("Submit a Tire Retorque");
-            driver.Type("textSearch", "TR220");
-            driver.Tap("collectionView", 0);
             driver.Type("Odometer", "55000");
             Page.AlertLog.Clear();
             driver.Tap("SUBMIT");

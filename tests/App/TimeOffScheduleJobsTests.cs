@@ -85,15 +85,28 @@ namespace NORREVO.Pipeline.Tests.App
             Assert.Equal(Day(310), saved.StartingDate);
             Assert.Equal(Day(315), saved.EndingDate);
 
+            driver.Tap("Schedule");
+            Assert.Contains($"\"Vacation - Needs Approval\" {Date(310)}", driver.Print());
+            driver.Tap("Time Off Requests");
             driver.Tap("TimeOffListView", Row(driver, Dates(310, 315)));
             Assert.Equal("Status: Needs Approval", driver.CurrentPage.Title);
             Assert.Contains("Paid Vacation Days Used: 3.0", driver.Print());
+
+            // approved meanwhile: the cancel fails, and can be tried again
+            var request = fixture.Store.Data.VacationRequests.Single(r => r.EmployeeNote == note);
+            request.RequestStatus = VacationRequestStatus.Approved;
+            Page.AlertLog.Clear();
+            driver.Tap("Cancel Vacation Request");
+            Assert.Contains("Failed: Unable to cancel vacation request [OK] -> OK", Page.AlertLog);
+            request.RequestStatus = VacationRequestStatus.NeedsApproval;
             Page.AlertLog.Clear();
             driver.Tap("Cancel Vacation Request");
             Assert.Contains("Successful: Your vacation request has been cancelled [OK] -> OK", Page.AlertLog);
             Assert.IsType<TimeOffListPage>(driver.CurrentPage);
             Assert.Equal(Row(driver, Dates(310, 315)), Row(driver, "Employee Cancelled"));
             Assert.Equal(VacationRequestStatus.Canceled, (await ServerRequest(note)).RequestStatus);
+            driver.Tap("Schedule");
+            Assert.DoesNotContain($"{Date(310)} - {Date(315)}", driver.Print());
             Assert.Empty(driver.Errors);
         }
 
@@ -104,6 +117,7 @@ namespace NORREVO.Pipeline.Tests.App
             var driver = fixture.LogIn("jmorin", "Pipeline1");
             driver.Tap("Time Off Requests");
             driver.Tap("ToolbarItem");
+            Assert.Contains("\"Must enter vacation time\" (disabled)", driver.Print());
             driver.Type("xNotes", note);
             driver.Type("xStartDate", Date(320));
             var page = driver.Print();
@@ -123,6 +137,7 @@ namespace NORREVO.Pipeline.Tests.App
             driver.Tap("RequestVacation");
             Assert.Single(Page.AlertLog, alert => Regex.IsMatch(alert, @"^Error: Only \d+\.\d days are left in your vacation bank\."));
             Assert.IsType<TimeOffNewPage>(driver.CurrentPage);
+            Assert.DoesNotContain("\"Submit Vacation Request\" (disabled)", driver.Print());
             Assert.Null(await ServerRequest(note));
             Assert.Empty(driver.Errors);
         }
@@ -174,6 +189,7 @@ namespace NORREVO.Pipeline.Tests.App
                 driver.Run(() => ((MonthView)driver.CurrentPage.FindByName("monthView")).Start = Day(1));
             }
             Assert.Contains($"\"J2417\" {Date(1)} 06:00", driver.Print());
+            Assert.Contains($"\"J2401\" {Date(1)} 14:00 - {Date(2)}", driver.Print());
 
             driver.Tap("monthView", Row(driver, "\"J2417\""));
             Assert.IsType<WorkScheduleDetailsPage>(driver.CurrentPage);

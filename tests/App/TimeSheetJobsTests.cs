@@ -99,6 +99,16 @@ namespace NORREVO.Pipeline.Tests.App
             Assert.Equal((1, "Valve inspection at KP 12", 1, "1003"), (day.Day.TsSubsistance, day.Day.TsEmpNotes, day.Day.TsReadyForApproval, day.Day.TsSupervisorID));
             var item = Assert.Single(day.SubItems);
             Assert.Equal(("J1", "200", "EQ6", 9.0), (item.JobID, item.CC, item.EqID, item.Hours));
+
+            // approved meanwhile: taking the day back from approval fails, and says so
+            fixture.Store.Day(id).TsApproved = 1;
+            driver.Tap("DXButton", 0);
+            driver.Type("xReady", "false");
+            Page.AlertLog.Clear();
+            driver.Tap("SaveShiftData");
+            fixture.Store.Day(id).TsApproved = 0;
+            Assert.Contains("Error: Could not save - The day is approved or its pay period is locked. [Ok] -> Ok", Page.AlertLog);
+            Assert.Equal(1, (await Server(id)).Day.TsReadyForApproval);
             Assert.Empty(driver.Errors);
         }
 
@@ -208,8 +218,14 @@ namespace NORREVO.Pipeline.Tests.App
             driver.Tap("Approve Time Sheets");
             var shown = DateTime.Today.AddDays(-9).ToString("ddd MMM d, yy");
             Assert.Contains($"Label \"Taylor Beck\"\nLabel \"{shown}\"", driver.Print().Replace("\r", ""));
+            Assert.Contains("Label \"500 - Equipment Repair\"", driver.Print());
+            // the days after it approved meanwhile: the page keeps the day it shows
+            var others = new[] { "d205", "d202", "d201" }.Select(fixture.Store.Day).ToList();
+            others.ForEach(d => d.TsApproved = 1);
             driver.Tap("Approve");
             Assert.Equal(1, (await Server("d206")).Day.TsApproved);
+            Assert.Contains($"Label \"Taylor Beck\"\nLabel \"{shown}\"", driver.Print().Replace("\r", ""));
+            others.ForEach(d => d.TsApproved = 0);
 
             driver.Tap("Supervisor");
             Assert.Contains(DateTime.Today.AddDays(-8).ToString("ddd MMM d, yy"), driver.Print());

@@ -398,8 +398,9 @@ namespace NORREVO.App.PipelineMauiApp.ViewModels
 
                 return await Task.FromResult(true);
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                await Shell.Current.DisplayAlert("Error", ex.Message, "OK");
             }
             finally
             {

@@ -227,7 +227,7 @@ public partial class TimeApprovalPage : ContentPage
             FieldName = "",
             IsGrouped = false,
             SortOrder = DataSortOrder.None,
-            IsVisible = false,
+            IsVisible = true,
             IsReadOnly = true,
             DisplayTemplate = new DataTemplate(LoadDataTemplate)
         });

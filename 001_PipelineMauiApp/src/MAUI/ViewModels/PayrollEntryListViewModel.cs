@@ -220,8 +220,9 @@ namespace NORREVO.App.PipelineMauiApp.ViewModels
 
 
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                await Shell.Current.DisplayAlert("Error", ex.Message, "OK");
 
             }
             finally

@@ -70,7 +70,7 @@ public class PayrollHistoryViewViewModel : BaseViewModel, IQueryAttributable
     public bool HasShift2
     {
         get => hasShift2;
-        set => this.SetProperty(ref hasShift2, value);
+        set => this.SetProperty(ref hasShift2, value, onChanged: () => OnPropertyChanged(nameof(Has1ShiftOnly)));
     }
 
     private string shiftTotalHours = string.Empty;
@@ -125,7 +125,7 @@ public class PayrollHistoryViewViewModel : BaseViewModel, IQueryAttributable
     public bool HoursMatch
     {
         get => hoursMatch;
-        set => this.SetProperty(ref hoursMatch, value);
+        set => this.SetProperty(ref hoursMatch, value, onChanged: () => OnPropertyChanged(nameof(HoursDoNotMatch)));
     }
     public bool HoursDoNotMatch => !HoursMatch;
 
@@ -235,6 +235,8 @@ public class PayrollHistoryViewViewModel : BaseViewModel, IQueryAttributable
             StatusIcon = string.Empty;
             StatusIconColor = Colors.Grey;
             CancelEnabled = false;
+            DaySumList.Clear();
+            DaySumItemList.Clear();
             double daySumHours = 0;
             double itemSumHours = 0;
             PayrollDayItem = await PayrollEntryDaySumDataStore.GetItemAsync(id);
@@ -338,6 +340,7 @@ public class PayrollHistoryViewViewModel : BaseViewModel, IQueryAttributable
         }
         catch (Exception ex)
         {
+            await Shell.Current.DisplayAlert("Error", ex.Message, "OK");
             
         }
         finally

@@ -402,8 +402,7 @@ public class SubmissionsFuelReceiptViewModel : BaseViewModel, IQueryAttributable
             trans.CopyFrom(receipt);
             trans.IsDeleted = true;
             trans.IsNew = false;
-            await SaveFuelTransaction(trans);
-            return true;
+            return await SaveFuelTransaction(trans);
         }
         catch (Exception ex)
         {

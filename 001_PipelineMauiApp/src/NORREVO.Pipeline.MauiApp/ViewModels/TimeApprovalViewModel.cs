@@ -468,12 +468,12 @@ namespace NORREVO.App.PipelineMauiApp.ViewModels
             for (int i = _currentIndex + 1; i < TimeApprovalList.Count; i++)
                 {
                     _currentIndex = i;
-                    CurrentTimeApproval = TimeApprovalList[_currentIndex];
+                    var summary = await TimeApprovalSummaryDataStore.GetItemAsync(TimeApprovalList[_currentIndex].HEmpTID);
 
-                    CurrentEntrySummaryList = await TimeApprovalSummaryDataStore.GetItemAsync(TimeApprovalList[_currentIndex].HEmpTID);
-
-                    if (CurrentEntrySummaryList.Day.TsApproved <= 0)
+                    if (summary.Day.TsApproved <= 0)
                     {
+                    CurrentTimeApproval = TimeApprovalList[_currentIndex];
+                    CurrentEntrySummaryList = summary;
                     await ShowDayInfomation();
                     break;
                     }

@@ -66,7 +66,7 @@ namespace NORREVO.App.PipelineMauiApp.ViewModels
 
             private bool hasShift2 = false;
             public bool Has1ShiftOnly { get => !HasShift2; }
-            public bool HasShift2 { get => hasShift2; set { SetProperty(ref hasShift2, value); } }
+            public bool HasShift2 { get => hasShift2; set { SetProperty(ref hasShift2, value, onChanged: () => OnPropertyChanged(nameof(Has1ShiftOnly))); } }
             private bool canSelectShift2 = true;
             public bool CanSelectShift2 { get => canSelectShift2; set { SetProperty(ref canSelectShift2, value); } }
 

@@ -158,6 +158,7 @@ namespace NORREVO.App.PipelineMauiApp.ViewModels
       }
       catch (Exception ex)
       {
+        await Shell.Current.DisplayAlert("Error", ex.Message, "OK");
       }
       finally
       {

@@ -167,7 +167,7 @@ public class PayrollShiftAddEditViewModel : BaseViewModel, IQueryAttributable
         get => hasShift2;
         set
         {
-            SetProperty(ref hasShift2, value);
+            SetProperty(ref hasShift2, value, onChanged: () => OnPropertyChanged(nameof(Has1ShiftOnly)));
         }
     }
 
@@ -416,8 +416,9 @@ public class PayrollShiftAddEditViewModel : BaseViewModel, IQueryAttributable
                 }
             }
         }
-        catch (Exception)
+        catch (Exception ex)
         {
+            await Shell.Current.DisplayAlert("Error", ex.Message, "OK");
             return;
         }
         finally

@@ -87,12 +87,13 @@ namespace NORREVO.App.PipelineMauiApp.ViewModels
                     {
                         TimeSheetDaySumList.Add(item);
                     }
-                    else if (TimeSheetDaySumList.Where(x => x.HEmpTID == item.HEmpTID).FirstOrDefault().TsHoursEnt != item.TsHoursEnt)
+                    else
                     {
                         TimeSheetDaySumEntity data = TimeSheetDaySumList.Where(x => x.HEmpTID == item.HEmpTID).FirstOrDefault();
                         if (data.TsHoursEnt != item.TsHoursEnt || data.TsIssue != item.TsIssue || data.TsSubsistance != item.TsSubsistance || data.TsApproved != item.TsApproved)
                         {
                             TimeSheetDaySumList.Remove(TimeSheetDaySumList.Where(x => x.HEmpTID == item.HEmpTID).FirstOrDefault());
+                            CalendarItems.Remove(CalendarItems.Where(x => x.PactKey == item.HEmpTID).FirstOrDefault());
                             TimeSheetDaySumList.Add(item);
                         }
                     }
@@ -100,7 +101,7 @@ namespace NORREVO.App.PipelineMauiApp.ViewModels
                 Ids = new List<string>();
                 foreach (var item in TimeSheetDaySumList)
                 {
-                    if (!timeSheetDaySumDb.Where(x => x.HEmpTID == item.HEmpTID).Any())
+                    if (!timeSheetDaySumDb.Where(x => x.HEmpTID == item.HEmpTID && (x.TsIssue > 0 || x.TsReadyForApproval > 0 || x.TsApproved > 0)).Any())
                     {
                         Ids.Add(item.HEmpTID.ToString());
                     }
@@ -137,6 +138,7 @@ namespace NORREVO.App.PipelineMauiApp.ViewModels
                     else if (TimeOffRequests.Where(x => x.EmpVacationRequestKey == item.EmpVacationRequestKey).FirstOrDefault().ModifiedDate != item.ModifiedDate)
                     {
                         TimeOffRequests.Remove(TimeOffRequests.Where(x => x.EmpVacationRequestKey == item.EmpVacationRequestKey).FirstOrDefault());
+                        CalendarItems.Remove(CalendarItems.Where(x => x.PactKey == item.EmpVacationRequestKey.ToString()).FirstOrDefault());
                         TimeOffRequests.Add(item);
                     }
                 }
@@ -144,7 +146,7 @@ namespace NORREVO.App.PipelineMauiApp.ViewModels
                 Ids = new List<string>();
                 foreach (var item in TimeOffRequests)
                 {
-                    if (!allTimeOffRequestsDb.Where(x => x.EmpVacationRequestKey == item.EmpVacationRequestKey).Any())
+                    if (!allTimeOffRequestsDb.Where(x => x.EmpVacationRequestKey == item.EmpVacationRequestKey && x.RequestStatus != VacationRequestStatus.Cancelled && x.RequestStatus != VacationRequestStatus.Denied).Any())
                     {
                         Ids.Add(item.EmpVacationRequestKey.ToString());
                     }
@@ -215,6 +217,8 @@ namespace NORREVO.App.PipelineMauiApp.ViewModels
                 }
 
                 List<EmpScheduleStubEntity> allSchedulerStubs = (await EmpScheduleStubDataStore.GetItemsAsync()).ToList();
+                foreach (var data in ScheduleItemsStub.Where(x => !allSchedulerStubs.Any(y => y.EmpSchID == x.EmpSchID)))
+                    CalendarItems.Remove(CalendarItems.Where(x => x.PactKey == data.EmpSchID.ToString()).FirstOrDefault());
                 ScheduleItemsStub.Clear();
                 foreach (var data in allSchedulerStubs.OrderByDescending(x => x.SchDate).ToList())
                 {
@@ -237,6 +241,8 @@ namespace NORREVO.App.PipelineMauiApp.ViewModels
 
                 //Stat Holidays
                 List<EmpScheduleHolidaysEntity> empStats = (await EmpScheduleHolidaysDataStore.GetItemsAsync()).ToList();
+                foreach (var data in EmpStatHolidays.Where(x => !empStats.Any(y => y.SchHolID == x.SchHolID)))
+                    CalendarItems.Remove(CalendarItems.Where(x => x.PactKey == data.SchHolID.ToString()).FirstOrDefault());
                 EmpStatHolidays.Clear();
                 foreach (var data in empStats.OrderByDescending(x => x.Date).ToList())
                 {
@@ -272,7 +278,7 @@ namespace NORREVO.App.PipelineMauiApp.ViewModels
 
 
 
-                if ((ScheduleItems.Count + TimeOffRequests.Count + ScheduleItemsStub.Count + EmpStatHolidays.Count) == 0)
+                if ((TimeSheetDaySumList.Count + ScheduleItems.Count + TimeOffRequests.Count + ScheduleItemsStub.Count + EmpStatHolidays.Count) == 0)
                 {
                     HasNoRecords = true;
                     HasRecords = false;
@@ -285,6 +291,7 @@ namespace NORREVO.App.PipelineMauiApp.ViewModels
             }
             catch (Exception ex)
             {
+                await Shell.Current.DisplayAlert("Error", ex.Message, "OK");
 
             }
             finally

@@ -98,13 +98,14 @@ namespace NORREVO.App.PipelineMauiApp.ViewModels
                     {
                         TimeSheetDaySumList.Add(item);
                     }                      
-                    else if (TimeSheetDaySumList.Where(x => x.HEmpTID == item.HEmpTID).FirstOrDefault().TsHoursEnt != item.TsHoursEnt)
+                    else
                     {                         
                         //Has been modified!
                         var oldItem = TimeSheetDaySumList.Where(x => x.HEmpTID == item.HEmpTID).FirstOrDefault();
                         if (oldItem.TsHoursEnt != item.TsHoursEnt || oldItem.TsIssue != item.TsIssue || oldItem.TsSubsistance != item.TsSubsistance || oldItem.TsApproved != item.TsApproved)
                         {
                             TimeSheetDaySumList.Remove(TimeSheetDaySumList.Where(x => x.HEmpTID == item.HEmpTID).FirstOrDefault());
+                            CalendarItems.Remove(CalendarItems.Where(x => x.PactKey == item.HEmpTID).FirstOrDefault());
                             TimeSheetDaySumList.Add(item);
                         }
                     }
@@ -113,7 +114,7 @@ namespace NORREVO.App.PipelineMauiApp.ViewModels
                 itemsToDelete = new List<string>();
                 foreach (var item in TimeSheetDaySumList)
                 {
-                    if (!TimeSheetDaySumListFromRemote.Where(x => x.HEmpTID == item.HEmpTID).Any())
+                    if (!TimeSheetDaySumListFromRemote.Where(x => x.HEmpTID == item.HEmpTID && (x.TsIssue > 0 || x.TsReadyForApproval > 0 || x.TsApproved > 0)).Any())
                     {
                         //Deleted
                         itemsToDelete.Add(item.HEmpTID.ToString());
@@ -152,6 +153,7 @@ namespace NORREVO.App.PipelineMauiApp.ViewModels
                         {
                             //Has been modified!
                             TimeOffRequests.Remove(TimeOffRequests.Where(x => x.EmpVacationRequestKey == item.EmpVacationRequestKey).FirstOrDefault());
+                            CalendarItems.Remove(CalendarItems.Where(x => x.PactKey == item.EmpVacationRequestKey.ToString()).FirstOrDefault());
                             TimeOffRequests.Add(item);
                        }
                     }
@@ -159,7 +161,7 @@ namespace NORREVO.App.PipelineMauiApp.ViewModels
                     itemsToDelete = new List<string>();
                     foreach (var item in TimeOffRequests)
                     {
-                        if (!TimeOffListFromRemote.Where(x => x.EmpVacationRequestKey == item.EmpVacationRequestKey).Any())
+                        if (!TimeOffListFromRemote.Where(x => x.EmpVacationRequestKey == item.EmpVacationRequestKey && x.RequestStatus != VacationRequestStatus.Rejected && x.RequestStatus != VacationRequestStatus.Cancelled).Any())
                         {
                             //Deleted
                             itemsToDelete.Add(item.EmpVacationRequestKey.ToString());
@@ -239,6 +241,8 @@ namespace NORREVO.App.PipelineMauiApp.ViewModels
 
                 #region Employees Schedule Stub
                 var StubFromRemote = (await EmpScheduleStubDataStore.GetItemsAsync(false)).ToList();
+                foreach (var data in ScheduleItemsStub.Where(x => !StubFromRemote.Any(y => y.EmpSchID == x.EmpSchID)))
+                    CalendarItems.Remove(CalendarItems.Where(x => x.PactKey == data.EmpSchID.ToString()).FirstOrDefault());
 
                 ScheduleItemsStub.Clear();
                 foreach (var data in StubFromRemote)
@@ -264,6 +268,8 @@ namespace NORREVO.App.PipelineMauiApp.ViewModels
 
                 #region Employees Schedule Holiday
                 var HolFromRemote = (await EmpScheduleHolidaysDataStore.GetItemsAsync(false)).ToList();
+                foreach (var data in EmpStatHolidays.Where(x => !HolFromRemote.Any(y => y.SchHolID == x.SchHolID)))
+                    CalendarItems.Remove(CalendarItems.Where(x => x.PactKey == data.SchHolID.ToString()).FirstOrDefault());
 
                 EmpStatHolidays.Clear();                
                 foreach (var data in HolFromRemote.OrderByDescending(x => x.Date).ToList())
@@ -299,7 +305,7 @@ namespace NORREVO.App.PipelineMauiApp.ViewModels
                 #endregion
 
 
-                if ((ScheduleItems.Count + TimeOffRequests.Count + ScheduleItemsStub.Count + EmpStatHolidays.Count) == 0)
+                if ((TimeSheetDaySumList.Count + ScheduleItems.Count + TimeOffRequests.Count + ScheduleItemsStub.Count + EmpStatHolidays.Count) == 0)
                 {
                     HasNoRecords = true;
                     HasRecords = false;
@@ -311,8 +317,9 @@ namespace NORREVO.App.PipelineMauiApp.ViewModels
                 }
 
             }
-            catch (Exception)
+            catch (Exception ex)
             {              
+                await Shell.Current.DisplayAlert("Error", ex.Message, "OK");
             }
             finally
             {
@@ -418,7 +425,7 @@ namespace NORREVO.App.PipelineMauiApp.ViewModels
                 AppointmentType = AppointmentType.Normal,
                 AllDay = false,
                 Start = item.ScheduledDateTime,
-                End = item.ScheduledDateTime.Hour <= 12 ? item.ScheduledDateTime.AddHours(12) : item.ScheduledDateTime.AddHours(item.ScheduledDateTime.Hour - 24),
+                End = item.ScheduledDateTime.Hour <= 12 ? item.ScheduledDateTime.AddHours(12) : item.ScheduledDateTime.AddHours(24 - item.ScheduledDateTime.Hour),
                 Subject = SubjectText,
                 Description = item.WorkScheduleID.ToString() ?? "",
                 Location = item.BaseName ?? "",

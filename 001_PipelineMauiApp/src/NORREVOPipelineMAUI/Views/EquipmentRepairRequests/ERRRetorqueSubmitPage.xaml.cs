@@ -21,7 +21,7 @@ public partial class ERRRetorqueSubmitPage : ContentPage
     private async void SubmitOnClicked(object sender, EventArgs e)
     {
         Console.WriteLine("Submit clicked");
-        await viewModel.SubmitRetorque();
-        await Navigation.PopToRootAsync();
+        if (await viewModel.SubmitRetorque())
+            await Navigation.PopToRootAsync();
     }
 }

@@ -92,7 +92,6 @@ public class TimeOffNewViewModel : BaseViewModel
                 IsSalary = false;
                 IsHourly = true;
             }
-            await CheckData();
         }
         catch (Exception)
         {
@@ -101,6 +100,7 @@ public class TimeOffNewViewModel : BaseViewModel
         {
             IsBusy = false;
         }
+        await CheckData();
     }
 
     public async void OnUnfocused()
@@ -112,12 +112,12 @@ public class TimeOffNewViewModel : BaseViewModel
                 return;
             }
             IsBusy = true;
-            await CheckData();
         }
         finally
         {
             IsBusy = false;
         }
+        await CheckData();
     }
 
     public async Task<bool> SubmitTimeOffRequest()
@@ -167,6 +167,7 @@ public class TimeOffNewViewModel : BaseViewModel
             }
             else
             {
+                SaveEnabled = true;
                 return false;
             }
         }

@@ -87,7 +87,9 @@ public class TimeOffViewViewModel : BaseViewModel, IQueryAttributable
             else
             {
                 await Shell.Current.CurrentPage.DisplayAlert("Failed", "Unable to cancel vacation request", "OK");
+                CancelEnabled = true;
             }
+            IsBusy = false;
         }
     }
     public async void OnAppearing()

@@ -37,12 +37,10 @@ namespace NORREVO.App.PipelineMauiApp.ViewModels.EquipmentRepairRequest
 
         public async Task<bool> SubmitRetorque()
         {
+            if (IsBusy) {
+                return false; }
             try
             {
-                if (IsBusy) {
-                    return false; }
-
-
                 this.IsBusy = true;
 
                 string? key = Retorque.TireRetorqueKey;
@@ -57,7 +55,7 @@ namespace NORREVO.App.PipelineMauiApp.ViewModels.EquipmentRepairRequest
                     {
                         Page? currentPage = Shell.Current as Page;
                         currentPage?.DisplayAlert("Error", "Error Trying to save retorque", "Ok");
-
+                        return false;
                     }
                     
 

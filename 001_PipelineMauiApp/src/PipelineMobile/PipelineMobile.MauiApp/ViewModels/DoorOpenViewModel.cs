@@ -176,8 +176,10 @@ public class DoorOpenViewModel : BaseViewModel, IQueryAttributable
                 ButtonEnabled = false;
             }
         }
-        catch (Exception)
+        catch (Exception ex)
         {
+            ButtonEnabled = false;
+            await Shell.Current.DisplayAlert("Error", ex.Message, "OK");
         }
     }
 

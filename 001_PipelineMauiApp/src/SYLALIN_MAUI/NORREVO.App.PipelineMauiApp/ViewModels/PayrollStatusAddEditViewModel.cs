@@ -120,13 +120,16 @@ namespace NORREVO.App.PipelineMauiApp.ViewModels
             SupervisorId = this.PayrollDayItem.TsSupervisorID,
             SupervisorName = this.PayrollDayItem.TsSupervisorName
           };
-          await PipelineAppWebClient.Client.MarkTimeAsReady(empData);
+          ServiceResponse<bool> response = await PipelineAppWebClient.Client.MarkTimeAsReady(empData);
+          if (!response.Success)
+            await Shell.Current.DisplayAlert("Error", "Could not save - " + response.Message, "Ok");
           await this.PayrollEntryDaySumDataStore.UpdateItemAsync(this.PayrollDayItem);
           await this.Navigation.GoBackAsync();
         }
       }
       catch (Exception ex)
       {
+        await Shell.Current.DisplayAlert("Error", ex.Message, "OK");
       }
       finally
       {
@@ -271,6 +274,7 @@ namespace NORREVO.App.PipelineMauiApp.ViewModels
       }
       catch (Exception ex)
       {
+        await Shell.Current.DisplayAlert("Error", ex.Message, "OK");
       }
       finally
       {

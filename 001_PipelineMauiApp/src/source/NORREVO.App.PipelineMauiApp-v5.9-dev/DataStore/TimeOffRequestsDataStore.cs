@@ -46,6 +46,7 @@ namespace NORREVO.App.PipelineMauiApp.DataStore
                 }
                 else
                 {
+                    await Shell.Current.DisplayAlert("Error", response.Message, "OK");
                     ret = false;
                 }
             }
