@@ -54,14 +54,14 @@ namespace NORREVO.Pipeline.HttpClient
                     RefreshToken = client.RToken
                 };
 
-                var sensessionResponse = await client.RefreshToken(refreshModel);
+                var refreshResponse = await client.RefreshToken(refreshModel);
 
-                if (sensessionResponse.Success)
+                if (refreshResponse.Success)
                 {
-                    client.AuthToken = sensessionResponse.Data.AuthToken;
+                    client.AuthToken = refreshResponse.Data.AuthToken;
                     if (!client.UseCookieRefreshToken)
                     {
-                        client.RToken = sensessionResponse.Data.RefreshToken;
+                        client.RToken = refreshResponse.Data.RefreshToken;
                     }
                     return await client.PostAsJsonAsync(requestUri, value);
                 }
@@ -117,9 +117,9 @@ namespace NORREVO.Pipeline.HttpClient
                     RefreshToken = client.RToken
                 };
                 
-                var sensessionResponse = await client.RefreshToken(refreshModel);
+                var refreshResponse = await client.RefreshToken(refreshModel);
 
-                if (sensessionResponse.Success)
+                if (refreshResponse.Success)
                 {
                     content = new MultipartFormDataContent();
 
@@ -133,10 +133,10 @@ namespace NORREVO.Pipeline.HttpClient
 
                     content.Add(new StringContent(fileName), "fileName");
 
-                    client.AuthToken = sensessionResponse.Data.AuthToken;
+                    client.AuthToken = refreshResponse.Data.AuthToken;
                     if (!client.UseCookieRefreshToken)
                     {
-                        client.RToken = sensessionResponse.Data.RefreshToken;
+                        client.RToken = refreshResponse.Data.RefreshToken;
                     }
 
                     postResult = await client.PostAsync(requestUri, content);
@@ -278,14 +278,14 @@ namespace NORREVO.Pipeline.HttpClient
                     RefreshToken = client.RToken
                 };
 
-                var sensessionResponse = await client.RefreshToken(refreshModel);
+                var refreshResponse = await client.RefreshToken(refreshModel);
 
-                if (sensessionResponse.Success)
+                if (refreshResponse.Success)
                 {
-                    client.AuthToken = sensessionResponse.Data.AuthToken;
+                    client.AuthToken = refreshResponse.Data.AuthToken;
                     if (!client.UseCookieRefreshToken)
                     {
-                        client.RToken = sensessionResponse.Data.RefreshToken;
+                        client.RToken = refreshResponse.Data.RefreshToken;
                     }
                     return await client.GetAsync(requestUri);
                 }
