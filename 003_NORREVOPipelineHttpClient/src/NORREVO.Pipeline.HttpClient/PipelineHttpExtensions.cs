@@ -16,8 +16,7 @@ namespace NORREVO.Pipeline.HttpClient
             if (result.IsSuccessStatusCode)
             {
 
-                var resp = await result.Content.ReadFromJsonAsync<ServiceResponse<TValue>>();
-                return resp;
+                return await result.Content.ReadFromJsonAsync<ServiceResponse<TValue>>();
             }
             else
             {
