@@ -177,9 +177,9 @@ namespace NORREVO.Common
         {
             double dLat1InRad = DegreesToRadians(lat1);
             double dLat2InRad = DegreesToRadians(lat2);
-            double dLongitude = DegreesToRadians(lat2 - lat1);
-            double dLongitude2 = DegreesToRadians(lon2 - lon1);
-            double a = Math.Sin(dLongitude / 2) * Math.Sin(dLongitude / 2) + Math.Cos(dLat1InRad) * Math.Cos(dLat2InRad) * Math.Sin(dLongitude2 / 2) * Math.Sin(dLongitude2 / 2);
+            double dLatitude = DegreesToRadians(lat2 - lat1);
+            double dLongitude = DegreesToRadians(lon2 - lon1);
+            double a = Math.Sin(dLatitude / 2) * Math.Sin(dLatitude / 2) + Math.Cos(dLat1InRad) * Math.Cos(dLat2InRad) * Math.Sin(dLongitude / 2) * Math.Sin(dLongitude / 2);
             double c = 2 * Math.Atan2(Math.Sqrt(a), Math.Sqrt(1 - a));
             double distanceKm = 6371 * c;
             return distanceKm;
