@@ -190,15 +190,15 @@ namespace NORREVO.Common
                         case MatchType.TwoLettersNumbersDashNumbersOneLetter:
                                 //pad left the first chars before the "-"
                             int idx = UnitNum.IndexOf("-");
-                            return UnitNum.Substring(0, idx).PadLeft(4, '0');
+                            return UnitNum.Substring(0, idx).PadLeft(NumberOfChars, '0');
 
                         case MatchType.TwoLettersNumbersDashNumbers:
                                 //pad left the first chars before the "-"
                             int indx = UnitNum.IndexOf("-");
-                            return UnitNum.Substring(0, indx).PadLeft(4, '0');
+                            return UnitNum.Substring(0, indx).PadLeft(NumberOfChars, '0');
 
                         case MatchType.AllNumbers:
-                            return UnitNum.PadLeft(4, '0');
+                            return UnitNum.PadLeft(NumberOfChars, '0');
 
                         default:
                             return null;
