@@ -552,9 +552,9 @@ namespace NORREVO.Common
 
         public class EmployeeSecurity
         {
-            static byte[] tmp1 => ConvertStringToArryOfByte(Environment.GetEnvironmentVariable("NORREVO_EMPLOYEE_DL_KEY"));
-            static byte[] tmp2 => ConvertStringToArryOfByte(Environment.GetEnvironmentVariable("NORREVO_EMPLOYEE_SN_KEY"));
-            static byte[] tmp3 => ConvertStringToArryOfByte(Environment.GetEnvironmentVariable("NORREVO_EMPLOYEE_BD_KEY"));
+            static byte[] DriversLicenseKey => ConvertStringToArryOfByte(Environment.GetEnvironmentVariable("NORREVO_EMPLOYEE_DL_KEY"));
+            static byte[] SINKey => ConvertStringToArryOfByte(Environment.GetEnvironmentVariable("NORREVO_EMPLOYEE_SN_KEY"));
+            static byte[] BirthDateKey => ConvertStringToArryOfByte(Environment.GetEnvironmentVariable("NORREVO_EMPLOYEE_BD_KEY"));
 
 
             public static void GetDecryptedSI(ref string SIN, ref string BirthDateString, ref DateTime? birthDate, ref string DriversLicense)
@@ -564,18 +564,18 @@ namespace NORREVO.Common
                     birthDate = null;
                     if (DriversLicense.IsNotNullOrEmptyOrWhitespace())
                     {
-                        DriversLicense = DecryptValue(DriversLicense, tmp1);
+                        DriversLicense = DecryptValue(DriversLicense, DriversLicenseKey);
                     }
 
                     if (SIN.IsNotNullOrEmptyOrWhitespace())
                     {
-                        SIN = DecryptValue(SIN, tmp2);
+                        SIN = DecryptValue(SIN, SINKey);
                     }
 
                     string decrypted = null;
                     if (BirthDateString.IsNotNullOrEmptyOrWhitespace())
                     {
-                        decrypted = DecryptValue(BirthDateString, tmp3);
+                        decrypted = DecryptValue(BirthDateString, BirthDateKey);
                         birthDate = DateTime.Parse(decrypted);
                         BirthDateString = decrypted;
                     }
@@ -588,29 +588,29 @@ namespace NORREVO.Common
 
             public static string DecryptBirthdate(string birthDate)
             {
-                return (DecryptValue(birthDate, tmp3)).Replace(".", ".");
+                return (DecryptValue(birthDate, BirthDateKey)).Replace(".", ".");
             }
 
             public static string DecryptDriversLicense(string DL)
             {
-                return DecryptValue(DL, tmp1);
+                return DecryptValue(DL, DriversLicenseKey);
             }
 
             public static string DecryptSIN(string SIN)
             {
-                return DecryptValue(SIN, tmp2);
+                return DecryptValue(SIN, SINKey);
             }
 
-            static string DecryptValue(string Value, byte[] tmp)
+            static string DecryptValue(string Value, byte[] key)
             {
-                return DecryptStringFromBytes(Convert.FromBase64String(Value), tmp, Convert.FromBase64String("AAAAAAAAAAAAAAAAAAAAAA=="));
+                return DecryptStringFromBytes(Convert.FromBase64String(Value), key, Convert.FromBase64String("AAAAAAAAAAAAAAAAAAAAAA=="));
             }
 
             public static string EncryptBDay(DateTime? birthDate)
             {
                 if (birthDate.HasValue)
                 {
-                    return Convert.ToBase64String(EncryptString(birthDate.Value.ToString("yyyy-MMM-dd", CultureInfo.InvariantCulture).Replace(".", ""), tmp3, Convert.FromBase64String("AAAAAAAAAAAAAAAAAAAAAA==")));
+                    return Convert.ToBase64String(EncryptString(birthDate.Value.ToString("yyyy-MMM-dd", CultureInfo.InvariantCulture).Replace(".", ""), BirthDateKey, Convert.FromBase64String("AAAAAAAAAAAAAAAAAAAAAA==")));
                 }
                 else
                 {
@@ -622,7 +622,7 @@ namespace NORREVO.Common
             {
                 if (!string.IsNullOrEmpty(licenseNo))
                 {
-                    return Convert.ToBase64String(EncryptString(licenseNo, tmp1, Convert.FromBase64String("AAAAAAAAAAAAAAAAAAAAAA==")));
+                    return Convert.ToBase64String(EncryptString(licenseNo, DriversLicenseKey, Convert.FromBase64String("AAAAAAAAAAAAAAAAAAAAAA==")));
                 }
                 else
                 {
@@ -636,7 +636,7 @@ namespace NORREVO.Common
                 {
                     if (DriversLicense.IsNotNullOrEmptyOrWhitespace())
                     {
-                        DriversLicense = Convert.ToBase64String(EncryptString(DriversLicense, tmp1, Convert.FromBase64String("AAAAAAAAAAAAAAAAAAAAAA==")));
+                        DriversLicense = Convert.ToBase64String(EncryptString(DriversLicense, DriversLicenseKey, Convert.FromBase64String("AAAAAAAAAAAAAAAAAAAAAA==")));
                     }
                     else
                     {
@@ -645,7 +645,7 @@ namespace NORREVO.Common
 
                     if (SIN.IsNotNullOrEmptyOrWhitespace())
                     {
-                        SIN = Convert.ToBase64String(EncryptString(SIN, tmp2, Convert.FromBase64String("AAAAAAAAAAAAAAAAAAAAAA==")));
+                        SIN = Convert.ToBase64String(EncryptString(SIN, SINKey, Convert.FromBase64String("AAAAAAAAAAAAAAAAAAAAAA==")));
                     }
                     else
                     {
@@ -654,7 +654,7 @@ namespace NORREVO.Common
 
                     if (birthDate.HasValue)
                     {
-                        BirthDateString = Convert.ToBase64String(EncryptString(string.Format("{0:yyyy-MMM-dd}", birthDate.Value), tmp3, Convert.FromBase64String("AAAAAAAAAAAAAAAAAAAAAA==")));
+                        BirthDateString = Convert.ToBase64String(EncryptString(string.Format("{0:yyyy-MMM-dd}", birthDate.Value), BirthDateKey, Convert.FromBase64String("AAAAAAAAAAAAAAAAAAAAAA==")));
                     }
                     else
                     {
@@ -670,8 +670,8 @@ namespace NORREVO.Common
 
         public class FuelCardSecurity
         {
-            static byte[] tmp1 => ConvertStringToArryOfByte(Environment.GetEnvironmentVariable("NORREVO_FUELCARD_CN_KEY"));
-            static byte[] tmp2 => ConvertStringToArryOfByte(Environment.GetEnvironmentVariable("NORREVO_FUELCARD_PN_KEY"));
+            static byte[] CardNumberKey => ConvertStringToArryOfByte(Environment.GetEnvironmentVariable("NORREVO_FUELCARD_CN_KEY"));
+            static byte[] PINKey => ConvertStringToArryOfByte(Environment.GetEnvironmentVariable("NORREVO_FUELCARD_PN_KEY"));
             static byte[] tmp3 => ConvertStringToArryOfByte(Environment.GetEnvironmentVariable("NORREVO_FUELCARD_XX_KEY"));
 
 
@@ -682,7 +682,7 @@ namespace NORREVO.Common
                 {
                     if (CardNumber.IsNotNullOrEmptyOrWhitespace())
                     {
-                        decrypted = DecryptValue(CardNumber, tmp1);
+                        decrypted = DecryptValue(CardNumber, CardNumberKey);
                     }
                 }
                 catch (Exception ex)
@@ -699,7 +699,7 @@ namespace NORREVO.Common
                 {
                     if (PIN.IsNotNullOrEmptyOrWhitespace())
                     {
-                        decrypted = DecryptValue(PIN, tmp2);
+                        decrypted = DecryptValue(PIN, PINKey);
                     }
                 }
                 catch (Exception ex)
@@ -709,9 +709,9 @@ namespace NORREVO.Common
 
                 return decrypted;
             }
-            static string DecryptValue(string Value, byte[] tmp)
+            static string DecryptValue(string Value, byte[] key)
             {
-                return DecryptStringFromBytes(Convert.FromBase64String(Value), tmp, Convert.FromBase64String("AAAAAAAAAAAAAAAAAAAAAA=="));
+                return DecryptStringFromBytes(Convert.FromBase64String(Value), key, Convert.FromBase64String("AAAAAAAAAAAAAAAAAAAAAA=="));
             }
 
             public static string GetEncryptedCardNumber(string CardNumber)
@@ -721,7 +721,7 @@ namespace NORREVO.Common
                 {
                     if (CardNumber.IsNotNullOrEmptyOrWhitespace())
                     {
-                        encrytped = Convert.ToBase64String(EncryptString(CardNumber, tmp1, Convert.FromBase64String("AAAAAAAAAAAAAAAAAAAAAA==")));
+                        encrytped = Convert.ToBase64String(EncryptString(CardNumber, CardNumberKey, Convert.FromBase64String("AAAAAAAAAAAAAAAAAAAAAA==")));
                     }
 
                 }
@@ -739,7 +739,7 @@ namespace NORREVO.Common
                 {
                     if (PIN.IsNotNullOrEmptyOrWhitespace())
                     {
-                        encrytped = Convert.ToBase64String(EncryptString(PIN, tmp2, Convert.FromBase64String("AAAAAAAAAAAAAAAAAAAAAA==")));
+                        encrytped = Convert.ToBase64String(EncryptString(PIN, PINKey, Convert.FromBase64String("AAAAAAAAAAAAAAAAAAAAAA==")));
                     }
                 }
                 catch (Exception ex)
