@@ -68,18 +68,18 @@ namespace NORREVO.App.PipelineMauiApp.DataStore
 
                 if (response.Success)
                 {
-                    List<DoorAccessCapabilitiesEntity> dioKTasks = new List<DoorAccessCapabilitiesEntity>();
+                    List<DoorAccessCapabilitiesEntity> doors = new List<DoorAccessCapabilitiesEntity>();
 
                     //! process data
-                    dioKTasks = new List<DoorAccessCapabilitiesEntity>(await Task.Run(() =>
+                    doors = new List<DoorAccessCapabilitiesEntity>(await Task.Run(() =>
                     {
                         //! unpack data
                         return response.Data;
                     }));
 
-                    if (dioKTasks.Count > 0)
+                    if (doors.Count > 0)
                     {
-                        doorItems = new List<DoorAccessCapabilitiesEntity>(await processDoors(dioKTasks));
+                        doorItems = new List<DoorAccessCapabilitiesEntity>(await processDoors(doors));
                     };
                 }
             }
@@ -100,13 +100,13 @@ namespace NORREVO.App.PipelineMauiApp.DataStore
 
                 if (response.Success)
                 {
-                    List<DoorAccessCapabilitiesEntity> dioKTasks = new List<DoorAccessCapabilitiesEntity>();
+                    List<DoorAccessCapabilitiesEntity> doors = new List<DoorAccessCapabilitiesEntity>();
                     //! process data
-                    dioKTasks = new List<DoorAccessCapabilitiesEntity>(response.Data);
+                    doors = new List<DoorAccessCapabilitiesEntity>(response.Data);
 
-                    if (dioKTasks.Count > 0)
+                    if (doors.Count > 0)
                     {
-                        doorItems = new List<DoorAccessCapabilitiesEntity>(processDoors(dioKTasks).Result);
+                        doorItems = new List<DoorAccessCapabilitiesEntity>(processDoors(doors).Result);
                     };
                 }
             }

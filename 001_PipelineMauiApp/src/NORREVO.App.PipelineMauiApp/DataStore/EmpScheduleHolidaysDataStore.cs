@@ -68,17 +68,17 @@ namespace NORREVO.App.PipelineMauiApp.DataStore
 
                 if (response.Success)
                 {
-                    List<EmpScheduleHolidaysEntity> stinkdokks = new List<EmpScheduleHolidaysEntity>();
+                    List<EmpScheduleHolidaysEntity> holidays = new List<EmpScheduleHolidaysEntity>();
                     //! process data
-                    stinkdokks = new List<EmpScheduleHolidaysEntity>(await Task.Run(() =>
+                    holidays = new List<EmpScheduleHolidaysEntity>(await Task.Run(() =>
                     {
                         //! unpack data
                         return response.Data;
                     }));
-                    if (stinkdokks.Count > 0)
+                    if (holidays.Count > 0)
                     {
                         //! take only active holidays
-                        foreach (EmpScheduleHolidaysEntity data in stinkdokks.Where(x => x.Active == 1).ToList())
+                        foreach (EmpScheduleHolidaysEntity data in holidays.Where(x => x.Active == 1).ToList())
                         {
                             _empStatItems.Add(data);
                         }
@@ -102,14 +102,14 @@ namespace NORREVO.App.PipelineMauiApp.DataStore
 
                 if (response.Success)
                 {
-                    List<EmpScheduleHolidaysEntity> stinkdokks = new List<EmpScheduleHolidaysEntity>();
+                    List<EmpScheduleHolidaysEntity> holidays = new List<EmpScheduleHolidaysEntity>();
                     //! process data
-                    stinkdokks = new List<EmpScheduleHolidaysEntity>(response.Data);
+                    holidays = new List<EmpScheduleHolidaysEntity>(response.Data);
 
-                    if (stinkdokks.Count > 0)
+                    if (holidays.Count > 0)
                     {
                         //! take only active holidays
-                        foreach (EmpScheduleHolidaysEntity data in stinkdokks.Where(x => x.Active == 1).ToList())
+                        foreach (EmpScheduleHolidaysEntity data in holidays.Where(x => x.Active == 1).ToList())
                         {
                             _empStatItems.Add(data);
                         }

@@ -67,16 +67,16 @@ namespace NORREVO.App.PipelineMauiApp.DataStore
 
                 if (response.Success)
                 {
-                    List<EmpScheduleStubEntity> stinkdokks = new List<EmpScheduleStubEntity>();
+                    List<EmpScheduleStubEntity> schedules = new List<EmpScheduleStubEntity>();
                     //! process data
-                    stinkdokks = new List<EmpScheduleStubEntity>(await Task.Run(() =>
+                    schedules = new List<EmpScheduleStubEntity>(await Task.Run(() =>
                     {
                         //! unpack data
                         return response.Data;
                     }));
-                    if (stinkdokks.Count > 0)
+                    if (schedules.Count > 0)
                     {
-                        foreach (EmpScheduleStubEntity data in stinkdokks)
+                        foreach (EmpScheduleStubEntity data in schedules)
                         {
                             _empScheduleItems.Add(data);
                         }
@@ -100,13 +100,13 @@ namespace NORREVO.App.PipelineMauiApp.DataStore
 
                 if (response.Success)
                 {
-                    List<EmpScheduleStubEntity> stinkdokks = new List<EmpScheduleStubEntity>();
+                    List<EmpScheduleStubEntity> schedules = new List<EmpScheduleStubEntity>();
                     //! process data
-                    stinkdokks = new List<EmpScheduleStubEntity>(response.Data);
+                    schedules = new List<EmpScheduleStubEntity>(response.Data);
 
-                    if (stinkdokks.Count > 0)
+                    if (schedules.Count > 0)
                     {
-                        foreach (EmpScheduleStubEntity data in stinkdokks)
+                        foreach (EmpScheduleStubEntity data in schedules)
                         {
                             _empScheduleItems.Add(data);
                         }

@@ -70,7 +70,7 @@ namespace NORREVO.App.PipelineMauiApp.DataStore
 
             public static string DeviceVirtual => $"Virtual device? {DeviceInfo.Current.DeviceType == DeviceType.Virtual}";
 
-            public static string DevicAllInfoString
+            public static string DeviceAllInfoString
             {
                 get
                 {
@@ -116,7 +116,7 @@ namespace NORREVO.App.PipelineMauiApp.DataStore
 
 
             public static FuelTransactionEntity FuelTransaction { get; set; } = new FuelTransactionEntity();
-            public static List<ImageStreamItem> FuelRecieptImages { get; set; } = new List<ImageStreamItem>();
+            public static List<ImageStreamItem> FuelReceiptImages { get; set; } = new List<ImageStreamItem>();
 
 
         }

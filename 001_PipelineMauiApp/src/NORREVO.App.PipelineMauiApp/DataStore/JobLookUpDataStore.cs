@@ -73,12 +73,12 @@ public class JobLookUpDataStore : IDataStore<PipeLineEmpTimeJobLookUpEntity>
             var response = await PipelineAppWebClient.Client.EmployeeTimeJobLookup();
             if (response.Success)
             {
-                List<PipeLineEmpTimeJobLookUpEntity> ipeLineEmpTimeJobLookUpEntities = new List<PipeLineEmpTimeJobLookUpEntity>();
-                ipeLineEmpTimeJobLookUpEntities = new List<PipeLineEmpTimeJobLookUpEntity>(await Task.Run(() => response.Data));
+                List<PipeLineEmpTimeJobLookUpEntity> pipeLineEmpTimeJobLookUpEntities = new List<PipeLineEmpTimeJobLookUpEntity>();
+                pipeLineEmpTimeJobLookUpEntities = new List<PipeLineEmpTimeJobLookUpEntity>(await Task.Run(() => response.Data));
 
-                if (ipeLineEmpTimeJobLookUpEntities.Count > 0)
+                if (pipeLineEmpTimeJobLookUpEntities.Count > 0)
                 {
-                    entityItems = new(await processItems(ipeLineEmpTimeJobLookUpEntities));
+                    entityItems = new(await processItems(pipeLineEmpTimeJobLookUpEntities));
                 }
             }
         }
@@ -98,12 +98,12 @@ public class JobLookUpDataStore : IDataStore<PipeLineEmpTimeJobLookUpEntity>
             var response = PipelineAppWebClient.Client.EmployeeTimeJobLookup().Result;
             if (response.Success)
             {
-                List<PipeLineEmpTimeJobLookUpEntity> ipeLineEmpTimeJobLookUpEntities = new List<PipeLineEmpTimeJobLookUpEntity>();
-                ipeLineEmpTimeJobLookUpEntities = new List<PipeLineEmpTimeJobLookUpEntity>(response.Data);
+                List<PipeLineEmpTimeJobLookUpEntity> pipeLineEmpTimeJobLookUpEntities = new List<PipeLineEmpTimeJobLookUpEntity>();
+                pipeLineEmpTimeJobLookUpEntities = new List<PipeLineEmpTimeJobLookUpEntity>(response.Data);
 
-                if (ipeLineEmpTimeJobLookUpEntities.Count > 0)
+                if (pipeLineEmpTimeJobLookUpEntities.Count > 0)
                 {
-                    entityItems = new(processItems(ipeLineEmpTimeJobLookUpEntities).Result);
+                    entityItems = new(processItems(pipeLineEmpTimeJobLookUpEntities).Result);
                 }
             }
         }

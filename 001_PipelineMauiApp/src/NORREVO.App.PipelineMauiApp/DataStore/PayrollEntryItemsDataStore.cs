@@ -141,15 +141,15 @@ public class PayrollEntryItemsDataStore : IDataStore<TimeSheetItemEntity>
             var resp = await PipelineAppWebClient.Client.EmployeeTimeItemsForDay(id);
             if (resp.Success)
             {
-                var strings = new List<TimeSheetItemEntity>();
-                strings = new List<TimeSheetItemEntity>(await Task.Run(() =>
+                var items = new List<TimeSheetItemEntity>();
+                items = new List<TimeSheetItemEntity>(await Task.Run(() =>
                 {
                     return resp.Data;
                 }));
 
-                if (strings.Count > 0)
+                if (items.Count > 0)
                 {
-                    foreach (var s in strings)
+                    foreach (var s in items)
                     {
                         ret.Add(s);
                         entityItems.Add(s);
@@ -180,15 +180,15 @@ public class PayrollEntryItemsDataStore : IDataStore<TimeSheetItemEntity>
             var resp = await PipelineAppWebClient.Client.EmployeeTimeItemsForDay(parentId);
             if (resp.Success)
             {
-                var strings = new List<TimeSheetItemEntity>();
-                strings = new List<TimeSheetItemEntity>(await Task.Run(() =>
+                var items = new List<TimeSheetItemEntity>();
+                items = new List<TimeSheetItemEntity>(await Task.Run(() =>
                 {
                     return resp.Data;
                 }));
 
-                if (strings.Count > 0)
+                if (items.Count > 0)
                 {
-                    foreach (var s in strings)
+                    foreach (var s in items)
                     {
                         data.Add(s);
                         entityItems.Add(s);
@@ -206,28 +206,28 @@ public class PayrollEntryItemsDataStore : IDataStore<TimeSheetItemEntity>
     {
         var totalMinutes = (DateTime.Now - refreshedDateTime).TotalMinutes;
 
-        var devSumStore = new PayrollEntryDaySumDataStore();
-        var lst = (await devSumStore.GetItemsAsync(false));
+        var daySumStore = new PayrollEntryDaySumDataStore();
+        var lst = (await daySumStore.GetItemsAsync(false));
 
         if (totalMinutes > refreshMinutes || forceRefresh || entityItems == null || entityItems.Count == 0)
         {
             entityItems.Clear();
             refreshedDateTime = DateTime.Now;
 
-            foreach (var firstItem in lst)
+            foreach (var day in lst)
             {
-                var resp = await PipelineAppWebClient.Client.EmployeeTimeItemsForDay(firstItem.HEmpTID);
+                var resp = await PipelineAppWebClient.Client.EmployeeTimeItemsForDay(day.HEmpTID);
                 if (resp.Success)
                 {
-                    var strings = new List<TimeSheetItemEntity>();
-                    strings = new List<TimeSheetItemEntity>(await Task.Run(() =>
+                    var items = new List<TimeSheetItemEntity>();
+                    items = new List<TimeSheetItemEntity>(await Task.Run(() =>
                     {
                         return resp.Data;
                     }));
 
-                    if (strings.Count > 0)
+                    if (items.Count > 0)
                     {
-                        foreach (var s in strings)
+                        foreach (var s in items)
                         {
                             entityItems.Add(s);
                         }
@@ -243,25 +243,25 @@ public class PayrollEntryItemsDataStore : IDataStore<TimeSheetItemEntity>
     {
         var totalMinutes = (DateTime.Now - refreshedDateTime).TotalMinutes;
 
-        var devSumStore = new PayrollEntryDaySumDataStore();
-        IEnumerable<TimeSheetDaySumEntity> lst = (devSumStore.GetItems(false));
+        var daySumStore = new PayrollEntryDaySumDataStore();
+        IEnumerable<TimeSheetDaySumEntity> lst = (daySumStore.GetItems(false));
 
         if (totalMinutes > refreshMinutes || forceRefresh || entityItems == null || entityItems.Count == 0)
         {
             entityItems.Clear();
             refreshedDateTime = DateTime.Now;
 
-            foreach (var firstItem in lst)
+            foreach (var day in lst)
             {
-                var resp = PipelineAppWebClient.Client.EmployeeTimeItemsForDay(firstItem.HEmpTID).Result;
+                var resp = PipelineAppWebClient.Client.EmployeeTimeItemsForDay(day.HEmpTID).Result;
                 if (resp.Success)
                 {
-                    var strings = new List<TimeSheetItemEntity>();
-                    strings = new List<TimeSheetItemEntity>(resp.Data);
+                    var items = new List<TimeSheetItemEntity>();
+                    items = new List<TimeSheetItemEntity>(resp.Data);
 
-                    if (strings.Count > 0)
+                    if (items.Count > 0)
                     {
-                        foreach (var s in strings)
+                        foreach (var s in items)
                         {
                             entityItems.Add(s);
                         }

@@ -59,24 +59,24 @@ public class PayrollEntryPayPeriodSumDataStore : IDataStore<TimeSheetPayPeriodSu
             entityItems.Clear();
             refreshedDateTime = DateTime.Now;
 
-            var daysResp = await PipelineAppWebClient.Client.EmployeeTimeSummaryPayPeriods();
-            if (daysResp.Success)
+            var payPeriodsResp = await PipelineAppWebClient.Client.EmployeeTimeSummaryPayPeriods();
+            if (payPeriodsResp.Success)
             {
-                var days = new List<TimeSheetPayPeriodSumEntity>(await Task.Run(() =>
+                var payPeriods = new List<TimeSheetPayPeriodSumEntity>(await Task.Run(() =>
                 {
-                    return daysResp.Data;
+                    return payPeriodsResp.Data;
                 }));
 
-                if (days.Count > 0)
+                if (payPeriods.Count > 0)
                 {
-                    foreach (var day in days)
+                    foreach (var payPeriod in payPeriods)
                     {
-                        if (day.HEmpPPID.IsNullOrEmptyOrWhitespace())
+                        if (payPeriod.HEmpPPID.IsNullOrEmptyOrWhitespace())
                         {
-                            day.HEmpPPID = Guid.NewGuid().ToString();
+                            payPeriod.HEmpPPID = Guid.NewGuid().ToString();
                         }
 
-                        entityItems.Add(day);
+                        entityItems.Add(payPeriod);
                     }
                 }
             }
@@ -94,16 +94,16 @@ public class PayrollEntryPayPeriodSumDataStore : IDataStore<TimeSheetPayPeriodSu
             entityItems.Clear();
             refreshedDateTime = DateTime.Now;
 
-            var daysResp = PipelineAppWebClient.Client.EmployeeTimeSummaryPayPeriods().Result;
-            if (daysResp.Success)
+            var payPeriodsResp = PipelineAppWebClient.Client.EmployeeTimeSummaryPayPeriods().Result;
+            if (payPeriodsResp.Success)
             {
-                var days = new List<TimeSheetPayPeriodSumEntity>(daysResp.Data);
+                var payPeriods = new List<TimeSheetPayPeriodSumEntity>(payPeriodsResp.Data);
 
-                if (days.Count > 0)
+                if (payPeriods.Count > 0)
                 {
-                    foreach (var day in days)
+                    foreach (var payPeriod in payPeriods)
                     {
-                        entityItems.Add(day);
+                        entityItems.Add(payPeriod);
                     }
                 }
             }

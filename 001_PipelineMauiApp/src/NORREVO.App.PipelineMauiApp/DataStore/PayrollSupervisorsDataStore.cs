@@ -64,16 +64,16 @@ public class PayrollSupervisorsDataStore : IDataStore<EmployeeStubEntity>
             entityItems.Clear();
             refreshedDateTime = DateTime.Now;
 
-            var daysResp = await PipelineAppWebClient.Client.GetSupervisors();
-            if (daysResp.Success)
+            var supervisorsResp = await PipelineAppWebClient.Client.GetSupervisors();
+            if (supervisorsResp.Success)
             {
-                var days = new List<EmployeeStubEntity>();
-                days = new List<EmployeeStubEntity>(await Task.Run(() =>
+                var supervisors = new List<EmployeeStubEntity>();
+                supervisors = new List<EmployeeStubEntity>(await Task.Run(() =>
                 {
-                    return daysResp.Data;
+                    return supervisorsResp.Data;
                 }));
 
-                entityItems = new List<EmployeeStubEntity>(days);
+                entityItems = new List<EmployeeStubEntity>(supervisors);
             }
         }
 
@@ -89,13 +89,13 @@ public class PayrollSupervisorsDataStore : IDataStore<EmployeeStubEntity>
             entityItems.Clear();
             refreshedDateTime = DateTime.Now;
 
-            var daysResp = PipelineAppWebClient.Client.GetSupervisors().Result;
-            if (daysResp.Success)
+            var supervisorsResp = PipelineAppWebClient.Client.GetSupervisors().Result;
+            if (supervisorsResp.Success)
             {
-                var days = new List<EmployeeStubEntity>();
-                days = new List<EmployeeStubEntity>(daysResp.Data);
+                var supervisors = new List<EmployeeStubEntity>();
+                supervisors = new List<EmployeeStubEntity>(supervisorsResp.Data);
 
-                entityItems = new List<EmployeeStubEntity>(days);
+                entityItems = new List<EmployeeStubEntity>(supervisors);
             }
         }
 

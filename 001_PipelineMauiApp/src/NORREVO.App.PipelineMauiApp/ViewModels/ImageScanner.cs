@@ -179,10 +179,10 @@ namespace NORREVO.App.PipelineMauiApp.ViewModels
                 if (response.Success)
                 {
                     FuelTransactionAIEntity transaction = response.Data;
-                    if (DataStore.GlobalData.PactInformation.FuelRecieptImages.Any()) { DataStore.GlobalData.PactInformation.FuelRecieptImages.Clear(); };
+                    if (DataStore.GlobalData.PactInformation.FuelReceiptImages.Any()) { DataStore.GlobalData.PactInformation.FuelReceiptImages.Clear(); };
                     DataStore.GlobalData.PactInformation.FuelTransaction = (FuelTransactionEntity)transaction.FuelTransactionEntity.Clone();
 
-                    DataStore.GlobalData.PactInformation.FuelRecieptImages.Add(new ImageStreamItem()
+                    DataStore.GlobalData.PactInformation.FuelReceiptImages.Add(new ImageStreamItem()
                     {
                         StreamOfImage = new MemoryStream(),
                         Caption = $"Image {Streams.Count + 1}",
@@ -190,7 +190,7 @@ namespace NORREVO.App.PipelineMauiApp.ViewModels
                         Uploaded = true
                     });
                     Streams[0].StreamOfImage.Position = 0;
-                    await Streams[0].StreamOfImage.CopyToAsync(DataStore.GlobalData.PactInformation.FuelRecieptImages[0].StreamOfImage);
+                    await Streams[0].StreamOfImage.CopyToAsync(DataStore.GlobalData.PactInformation.FuelReceiptImages[0].StreamOfImage);
                     await Navigation.NavigateToAsync<SubmissionsFuelReceiptViewModel>($"{fueltransaction.EmpTripFuelTransactionKey}" ?? "");
                     return fueltransaction;
                 }

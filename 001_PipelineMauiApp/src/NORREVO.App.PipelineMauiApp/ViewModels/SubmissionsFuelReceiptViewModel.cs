@@ -138,9 +138,9 @@ public class SubmissionsFuelReceiptViewModel : BaseViewModel, IQueryAttributable
             {
                 this.Transaction = (FuelTransactionEntity)GlobalData.PactInformation.FuelTransaction.Clone();
                 HandedID = true;
-                if (GlobalData.PactInformation.FuelRecieptImages.Any())
+                if (GlobalData.PactInformation.FuelReceiptImages.Any())
                 {
-                    if (GlobalData.PactInformation.FuelRecieptImages[0].Id == GlobalData.PactInformation.FuelTransaction.EmpTripFuelTransactionKey.ToString())
+                    if (GlobalData.PactInformation.FuelReceiptImages[0].Id == GlobalData.PactInformation.FuelTransaction.EmpTripFuelTransactionKey.ToString())
                     {
                         if(Streams.Any())
                         {
@@ -153,8 +153,8 @@ public class SubmissionsFuelReceiptViewModel : BaseViewModel, IQueryAttributable
                             Id = GlobalData.PactInformation.FuelTransaction.EmpTripFuelTransactionKey.ToString(),
                             Uploaded = true
                         });
-                        GlobalData.PactInformation.FuelRecieptImages[0].StreamOfImage.Position = 0;
-                        await GlobalData.PactInformation.FuelRecieptImages[0].StreamOfImage.CopyToAsync(Streams[0].StreamOfImage);
+                        GlobalData.PactInformation.FuelReceiptImages[0].StreamOfImage.Position = 0;
+                        await GlobalData.PactInformation.FuelReceiptImages[0].StreamOfImage.CopyToAsync(Streams[0].StreamOfImage);
                         HandedImage = true;
                     }
                 }
