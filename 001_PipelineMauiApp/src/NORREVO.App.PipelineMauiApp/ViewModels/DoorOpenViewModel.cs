@@ -35,10 +35,10 @@ public class DoorOpenViewModel : BaseViewModel, IQueryAttributable
 
     public DoorOpenViewModel()
     {
-        OpenButton = new Command(ExecuteMyCommand);
+        OpenButton = new Command(OnOpenButton);
     }
 
-    private async void ExecuteMyCommand()
+    private async void OnOpenButton()
     {
         if (ShowError == false)
         {

@@ -15,7 +15,7 @@ namespace NORREVO.App.PipelineMauiApp.ViewModels;
 
 class EmpScheduleStatHolidaysViewModel : BaseViewModel, IQueryAttributable
 {
-    public const string ViewName = "EmployeeShiftPage";
+    public const string ViewName = "EmpScheduleStatHolidaysPage";
 
     TripleLineItem _selectedItem;
 

@@ -331,15 +331,15 @@ namespace NORREVO.App.PipelineMauiApp.ViewModels
         {
             if (item.Resources == null || item.Resources.Employees.Count == 0) { item.Deserialize(); }
 
-            var intId = 0;
+            var intLabel = 0;
             if (!LabelItemsPactIdInt.Where(x => x.Item1 == item.BidID).Any())
             {
-                intId = LabelItemsPactIdInt.Count();
-                LabelItemsPactIdInt.Add(new Tuple<string, int>(item.BidID, intId));
+                intLabel = LabelItemsPactIdInt.Count();
+                LabelItemsPactIdInt.Add(new Tuple<string, int>(item.BidID, intLabel));
             }
             else
             {
-                intId = LabelItemsPactIdInt.Where(x => x.Item1 == item.BidID).FirstOrDefault().Item2;
+                intLabel = LabelItemsPactIdInt.Where(x => x.Item1 == item.BidID).FirstOrDefault().Item2;
             }
 
             string eventString = string.Empty;
@@ -385,24 +385,24 @@ namespace NORREVO.App.PipelineMauiApp.ViewModels
                         if (item.BidNumber.IsNullOrEmptyOrWhitespace() && data.NotificationStatus == WorkSchedulePersonalNotifications.None)
                         {
                             if (!item.PrimaryEqNumber.IsNullOrEmptyOrWhitespace()) { SubjectText = "#" + item.PrimaryEqNumber; } else { SubjectText = "Available"; }
-                            intId = 2;
+                            intLabel = 2;
                         }
                         else
                         {
                             //Check to see if we add to Simple Labels
                             if (!LabelItemsPactIdInt.Where(x => x.Item1 == SubjectText).Any())
                             {
-                                intId = LabelItemsPactIdInt.Count();
-                                LabelItemsPactIdInt.Add(new Tuple<string, int>(SubjectText, intId));
+                                intLabel = LabelItemsPactIdInt.Count();
+                                LabelItemsPactIdInt.Add(new Tuple<string, int>(SubjectText, intLabel));
                             }
                             else if (!LabelItemsPactIdInt.Where(x => x.Item1 == item.BidNumber).Any())
                             {
-                                intId = LabelItemsPactIdInt.Count();
-                                LabelItemsPactIdInt.Add(new Tuple<string, int>(item.BidNumber, intId));
+                                intLabel = LabelItemsPactIdInt.Count();
+                                LabelItemsPactIdInt.Add(new Tuple<string, int>(item.BidNumber, intLabel));
                             }
                             else
                             {
-                                intId = LabelItemsPactIdInt.Where(x => x.Item1 == SubjectText).FirstOrDefault().Item2;
+                                intLabel = LabelItemsPactIdInt.Where(x => x.Item1 == SubjectText).FirstOrDefault().Item2;
                             }
 
                             if (item.BidNumber.IsNullOrEmptyOrWhitespace())
@@ -430,7 +430,7 @@ namespace NORREVO.App.PipelineMauiApp.ViewModels
                 Description = item.WorkScheduleID.ToString() ?? "",
                 Location = item.BaseName ?? "",
                 Status = AppointmentStatus.Free,
-                Label = intId,// since there could be an overlap, we set the status as Free.
+                Label = intLabel,// since there could be an overlap, we set the status as Free.
                 CalendarId = 0,
                 PactKey = item.WorkScheduleID.ToString(), //Used for disctinct keys
                 ParentKey = String.Empty
@@ -441,7 +441,7 @@ namespace NORREVO.App.PipelineMauiApp.ViewModels
 
         private async Task<CalendarItem> processEmployeeScheduleStubItem(EmpScheduleStubEntity item)
         {
-            var intId = LabelItemsPactIdInt.Where(x => x.Item1 == "EmployeeShift").FirstOrDefault().Item2;
+            var intLabel = LabelItemsPactIdInt.Where(x => x.Item1 == "EmployeeShift").FirstOrDefault().Item2;
 
 
             if (item.EmpSchID.IsNotNullOrEmptyOrWhitespace() && item.EmpID == DataStore.GlobalData.PactInformation.Employee.EmployeeID)
@@ -458,7 +458,7 @@ namespace NORREVO.App.PipelineMauiApp.ViewModels
                         Description = item.EmpSchID.ToString() ?? "",
                         Location = item.SchLocation ?? "",
                         Status = AppointmentStatus.Free,
-                        Label = intId,// since there could be an overlap, we set the status as Free.
+                        Label = intLabel,// since there could be an overlap, we set the status as Free.
                         CalendarId = 0,
                         PactKey = item.EmpSchID.ToString(), //Used for disctinct keys
                         ParentKey = String.Empty

@@ -88,8 +88,8 @@ class EmployeeScheduleListViewModel : BaseViewModel, IQueryAttributable
                 HasNoRecords = false;
                 HasRecords = true;
 
-                var lEmp = ScheduleItems.OrderByDescending(x => x.ScheduledDateTime).ToList();
-                foreach (var lItem in lEmp)
+                var lSchedules = ScheduleItems.OrderByDescending(x => x.ScheduledDateTime).ToList();
+                foreach (var lItem in lSchedules)
                 {
                     DisplayItems.Add(await processSingleItem(lItem));
 

@@ -11,7 +11,7 @@ namespace NORREVO.App.PipelineMauiApp.ViewModels;
 
 public class HomeLoggedInViewModel : BaseViewModel
 {
-    public const string ViewName = "HomePage";
+    public const string ViewName = "HomeLoggedInPage";
     bool _isRefreshing = false;
 
     public HomeLoggedInViewModel()

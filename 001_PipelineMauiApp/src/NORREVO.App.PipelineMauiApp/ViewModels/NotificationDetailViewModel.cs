@@ -52,9 +52,9 @@ namespace NORREVO.App.PipelineMauiApp.ViewModels
             {
                 if (Notification.DocumentKey.HasValue)
                 {
-                    DownloadViewModel bv = new DownloadViewModel("api/Pipeline/MessageDocumentWithID", new { id = Notification.PipelineMessageKey.ToString() });
-                    await bv.StartDownloadAsync();
-                    await bv.LaunchFileAsync();
+                    DownloadViewModel download = new DownloadViewModel("api/Pipeline/MessageDocumentWithID", new { id = Notification.PipelineMessageKey.ToString() });
+                    await download.StartDownloadAsync();
+                    await download.LaunchFileAsync();
                 }
                 else
                 {

@@ -39,7 +39,7 @@ namespace NORREVO.App.PipelineMauiApp.ViewModels
         /// <summary>
         /// Job List
         /// </summary>
-        public ObservableCollection<TripleLineItem> JobTrippleList { get; } = new();
+        public ObservableCollection<TripleLineItem> JobTripleList { get; } = new();
 
         #endregion
 
@@ -71,8 +71,8 @@ namespace NORREVO.App.PipelineMauiApp.ViewModels
             timeSumItem.JobID = item.JobId;
             timeSumItem.JobNo = item.JobNumber;
             timeSumItem.JobDesc = item.JobDescriptionRaw;
-            var development = await PayrollEntryItemsDataStore.UpdateItemAsync(timeSumItem);
-            if(development)
+            var updated = await PayrollEntryItemsDataStore.UpdateItemAsync(timeSumItem);
+            if(updated)
             {
                 await Navigation.GoBackAsync();
             }
@@ -105,7 +105,7 @@ namespace NORREVO.App.PipelineMauiApp.ViewModels
             JobList = (List<PipeLineEmpTimeJobLookUpEntity>)await JobLookUpDataStore.GetItemsAsync(false);
             foreach (var job in JobList)
             {
-                JobTrippleList.Add(await processJobSingleItem(job));
+                JobTripleList.Add(await processJobSingleItem(job));
             }
 
             return await Task.FromResult(true);

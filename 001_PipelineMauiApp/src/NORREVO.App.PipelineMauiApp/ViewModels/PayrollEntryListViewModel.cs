@@ -101,9 +101,9 @@ namespace NORREVO.App.PipelineMauiApp.ViewModels
                         timeSumItem.TsEmpStartEndT = new List<EmpTimeStartEndTEntity>();
                         timeSumItem.TsEmpNotes = string.Empty;
                         timeSumItem.TsSubsistance = 0;
-                        var development = await PayrollEntryDaySumDataStore.UpdateItemAsync(timeSumItem);
+                        var updated = await PayrollEntryDaySumDataStore.UpdateItemAsync(timeSumItem);
 
-                        if (development)
+                        if (updated)
                         {
                             await Navigation.NavigateToAsync<PayrollEntryAddEditViewModel>(item.ItemID.ToString());
                         }

@@ -90,12 +90,12 @@ namespace NORREVO.App.PipelineMauiApp.ViewModels
                         DoubleLineItem tmpPP = new DoubleLineItem();
                         tmpPP.ParentID = item.PayPeriod.ToString();
                         tmpPP.ItemID = string.Empty;
-                        double tmpReg = tmpDaySums.Where(x => x.PayPeriod == item.PayPeriod).ToList().Sum(x => x.TsHoursEnt);
+                        double tmpHours = tmpDaySums.Where(x => x.PayPeriod == item.PayPeriod).ToList().Sum(x => x.TsHoursEnt);
                         double tmpOT = tmpDaySums.Where(x => x.PayPeriod == item.PayPeriod).ToList().Sum(x => x.TsOTHours);
-                        double tmpPP_ReqPassed = tmpDaySums.Where(x => x.PayPeriod == item.PayPeriod).ToList().Sum(x => x.TsRegHours);
+                        double tmpRegHours = tmpDaySums.Where(x => x.PayPeriod == item.PayPeriod).ToList().Sum(x => x.TsRegHours);
 
                         tmpPP.LeftTopText = item.PayPeriod.ToString() ?? "";
-                        tmpPP.RightTopText = "Reg: " + tmpPP_ReqPassed.ToString("n2") + " / OT: " + tmpOT.ToString("n2");
+                        tmpPP.RightTopText = "Reg: " + tmpRegHours.ToString("n2") + " / OT: " + tmpOT.ToString("n2");
                         tmpPP.Icon = "\ue916";
                         tmpPP.IconFontFamily = "MaterialIcons";
                         tmpPP.IconColor = Colors.Grey;

@@ -25,7 +25,7 @@ namespace NORREVO.App.PipelineMauiApp.ViewModels
     private PipeLineEmpTimeCostCodeLookUpEntity selectedCostCode = new PipeLineEmpTimeCostCodeLookUpEntity();
     private PipeLineEquipmentEntity selectedEquipment = new PipeLineEquipmentEntity();
     private bool equipmentEnabled;
-    private bool equipmentReqired;
+    private bool equipmentRequired;
     private double hoursWorked;
     private bool saveEnabled;
     private bool showRemove;
@@ -304,12 +304,12 @@ namespace NORREVO.App.PipelineMauiApp.ViewModels
       }
     }
 
-    public bool EquipmentReqired
+    public bool EquipmentRequired
     {
-      get => this.equipmentReqired;
+      get => this.equipmentRequired;
       set
       {
-        this.SetProperty<bool>(ref this.equipmentReqired, value, nameof (EquipmentReqired));
+        this.SetProperty<bool>(ref this.equipmentRequired, value, nameof (EquipmentRequired));
       }
     }
 
@@ -672,9 +672,9 @@ namespace NORREVO.App.PipelineMauiApp.ViewModels
             {
               this.EquipmentEnabled = true;
               if (this.SelectedCostCode.EquipmentNeeded == 1)
-                this.EquipmentReqired = true;
+                this.EquipmentRequired = true;
               else
-                this.EquipmentReqired = false;
+                this.EquipmentRequired = false;
               await this.MakeEquipmentList();
             }
           }

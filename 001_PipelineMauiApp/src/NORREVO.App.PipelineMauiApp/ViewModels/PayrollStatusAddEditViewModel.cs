@@ -22,7 +22,7 @@ namespace NORREVO.App.PipelineMauiApp.ViewModels
     private bool saveEnabled;
     private bool isReady;
     private EmployeeStubEntity _selectedSupervisor = new EmployeeStubEntity();
-    public const string ViewName = "PayrollStatusAddEditditPage";
+    public const string ViewName = "PayrollStatusAddEditPage";
     public ICommand SaveButton { get; }
 
     public ObservableCollection<EmployeeStubEntity> SupervisorList { get; set; } = new ObservableCollection<EmployeeStubEntity>();

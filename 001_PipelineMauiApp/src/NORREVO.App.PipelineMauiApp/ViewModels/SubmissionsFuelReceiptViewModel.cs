@@ -84,7 +84,7 @@ public class SubmissionsFuelReceiptViewModel : BaseViewModel, IQueryAttributable
         get => _showImage;
         set => SetProperty(ref _showImage, value);
     }
-    private string _trasactionID = string.Empty;
+    private string _transactionID = string.Empty;
     public ObservableCollection<ImageStreamItem> Streams { get; set; } = new ObservableCollection<ImageStreamItem>();
 
     private string statusText = string.Empty;
@@ -132,9 +132,9 @@ public class SubmissionsFuelReceiptViewModel : BaseViewModel, IQueryAttributable
         await LoadEquipment();
         HandedID = false;
         HandedImage = false;
-        if (GlobalData.PactInformation.FuelTransaction != null && _trasactionID.IsNotNullOrEmptyOrWhitespace())
+        if (GlobalData.PactInformation.FuelTransaction != null && _transactionID.IsNotNullOrEmptyOrWhitespace())
         {
-            if (GlobalData.PactInformation.FuelTransaction.EmpTripFuelTransactionKey.ToString() == _trasactionID)
+            if (GlobalData.PactInformation.FuelTransaction.EmpTripFuelTransactionKey.ToString() == _transactionID)
             {
                 this.Transaction = (FuelTransactionEntity)GlobalData.PactInformation.FuelTransaction.Clone();
                 HandedID = true;
@@ -164,14 +164,14 @@ public class SubmissionsFuelReceiptViewModel : BaseViewModel, IQueryAttributable
     }
     public async Task LoadEquipment()
     {
-        var eeq = await EquipStubDataStore.GetItemsAsync();
-        if (eeq != null)
+        var equipStubs = await EquipStubDataStore.GetItemsAsync();
+        if (equipStubs != null)
         {
             EquipStubList.Clear();
             EquipStubList.Add(new EquipStubEntity { NORREVOUnitNo = "Non NORREVO Owned - Rental", EqID = "Non NORREVO Owned - Rental", HasHourMeter = false, HasOdometer = false });
             EquipStubList.Add(new EquipStubEntity { NORREVOUnitNo = "Non NORREVO Owned - Personal", EqID = "Non NORREVO Owned - Personal", HasHourMeter = false, HasOdometer = false });
             EquipStubList.Add(new EquipStubEntity { NORREVOUnitNo = "Non NORREVO Owned - Subcontractor", EqID = "Non NORREVO Owned - Subcontractor", HasHourMeter = false, HasOdometer = false });
-            foreach (EquipStubEntity equipStubEntity in eeq.Where(x => x.UnitNumber != 0).ToList().OrderBy(x => x.UnitPrefix).ThenBy(x => x.UnitNumber).ToList())
+            foreach (EquipStubEntity equipStubEntity in equipStubs.Where(x => x.UnitNumber != 0).ToList().OrderBy(x => x.UnitPrefix).ThenBy(x => x.UnitNumber).ToList())
             {
                 EquipStubList.Add((EquipStubEntity)equipStubEntity.Clone());
             }
@@ -179,7 +179,7 @@ public class SubmissionsFuelReceiptViewModel : BaseViewModel, IQueryAttributable
             EquipStubTransferFromList.Add(new EquipStubEntity { NORREVOUnitNo = "Non NORREVO Owned - Rental", EqID = "Non NORREVO Owned - Rental", HasHourMeter = false, HasOdometer = false });
             EquipStubTransferFromList.Add(new EquipStubEntity { NORREVOUnitNo = "Non NORREVO Owned - Personal", EqID = "Non NORREVO Owned - Personal", HasHourMeter = false, HasOdometer = false });
             EquipStubTransferFromList.Add(new EquipStubEntity { NORREVOUnitNo = "Non NORREVO Owned - Subcontractor", EqID = "Non NORREVO Owned - Subcontractor", HasHourMeter = false, HasOdometer = false });
-            foreach (EquipStubEntity equipStubEntity in eeq.Where(x => x.UnitNumber != 0 && x.CanTransferFuelFrom).OrderBy(x => x.UnitPrefix).ThenBy(x => x.UnitNumber).ToList())
+            foreach (EquipStubEntity equipStubEntity in equipStubs.Where(x => x.UnitNumber != 0 && x.CanTransferFuelFrom).OrderBy(x => x.UnitPrefix).ThenBy(x => x.UnitNumber).ToList())
             {
                 EquipStubTransferFromList.Add((EquipStubEntity)equipStubEntity.Clone());
             }
@@ -214,7 +214,7 @@ public class SubmissionsFuelReceiptViewModel : BaseViewModel, IQueryAttributable
             return false;
         }
     }
-    public async Task<string> ValidateData(bool RequiresFuelProvider, bool RequiresTrasferToEquipment)
+    public async Task<string> ValidateData(bool RequiresFuelProvider, bool RequiresTransferToEquipment)
     {
         string msg = string.Empty;
         if (!Transaction.ReceiptDate.HasValue)
@@ -233,7 +233,7 @@ public class SubmissionsFuelReceiptViewModel : BaseViewModel, IQueryAttributable
         {
             msg += (msg.IsNotNullOrEmptyOrWhitespace() ? "\n" : "") + "Fuel Liters/Gallons Required";
         }
-        if (RequiresTrasferToEquipment)
+        if (RequiresTransferToEquipment)
         {
             if (Transaction.TransferTo.IsNullOrEmptyOrWhitespace())
             {
@@ -410,7 +410,7 @@ public class SubmissionsFuelReceiptViewModel : BaseViewModel, IQueryAttributable
             return false;
         }
     }
-    public async Task<string> CheckTranferData()
+    public async Task<string> CheckTransferData()
     {
 
         try
@@ -524,7 +524,7 @@ public class SubmissionsFuelReceiptViewModel : BaseViewModel, IQueryAttributable
     {
         if (query.ContainsKey("id"))
         {
-            _trasactionID = HttpUtility.UrlDecode(query["id"] as string);
+            _transactionID = HttpUtility.UrlDecode(query["id"] as string);
         }
     }
 

@@ -474,7 +474,7 @@ namespace NORREVO.App.PipelineMauiApp.ViewModels
                     {
                     CurrentTimeApproval = TimeApprovalList[_currentIndex];
                     CurrentEntrySummaryList = summary;
-                    await ShowDayInfomation();
+                    await ShowDayInformation();
                     break;
                     }
                 }
@@ -484,7 +484,7 @@ namespace NORREVO.App.PipelineMauiApp.ViewModels
         /// Show the information and fill in fields for information in page
         /// </summary>
         /// <returns></returns>
-        public async Task ShowDayInfomation()
+        public async Task ShowDayInformation()
         {
 
             Title = (_currentIndex+1).ToString("n0") + " of " + TimeApprovalList.Count.ToString("n0");

@@ -10,7 +10,7 @@ namespace NORREVO.App.PipelineMauiApp.ViewModels;
 public class TimeOffNewViewModel : BaseViewModel
 {
     public TimeOffRequestsDataItem timeOffRequestsDataItem;
-    public const string ViewName = "NewItemPage";
+    public const string ViewName = "TimeOffNewPage";
     string notes;
     string requestVacationButtonText;
     DateTime startDate;

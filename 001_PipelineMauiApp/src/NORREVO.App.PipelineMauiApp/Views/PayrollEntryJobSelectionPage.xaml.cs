@@ -12,13 +12,13 @@ public partial class PayrollEntryJobSelectionPage : ContentPage
     public  List<JobPostingStub>                                jobPostingStubs;
     public  ObservableCollection<PipeLineEmpTimeJobLookUpEntity> JobList2;
     public  List<PipeLineEmpTimeJobLookUpEntity>                 JobList3;
-    public ObservableCollection<Models.TripleLineItem> JobTrippleList2 { get; }
+    public ObservableCollection<Models.TripleLineItem> JobTripleList2 { get; }
 
     public PayrollEntryJobSelectionPage()
 	{
         jobPostingStubs                 = new List<JobPostingStub>();
         JobList3                        = new List<PipeLineEmpTimeJobLookUpEntity>();
-        JobTrippleList2                 = new ObservableCollection<Models.TripleLineItem>();
+        JobTripleList2                 = new ObservableCollection<Models.TripleLineItem>();
         InitializeComponent();
         BindingContext  = ViewModel = new PayrollEntryJobSelectionViewModel();
     }

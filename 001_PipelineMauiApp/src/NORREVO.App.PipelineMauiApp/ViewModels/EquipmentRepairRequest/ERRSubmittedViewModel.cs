@@ -37,10 +37,10 @@ namespace NORREVO.App.PipelineMauiApp.ViewModels.EquipmentRepairRequest
         public async void OnAppearing()
         {
 
-            await LoadCategories();
+            await LoadRepairRequests();
 
         }
-        private async Task LoadCategories()
+        private async Task LoadRepairRequests()
         {
 
             if (_unitNo == string.Empty)

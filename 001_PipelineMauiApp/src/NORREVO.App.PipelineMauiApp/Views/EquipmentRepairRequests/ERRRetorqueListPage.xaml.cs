@@ -20,10 +20,10 @@ public partial class ERRRetorqueListPage : ContentPage
     protected override async void OnAppearing()
     {
         base.OnAppearing();
-        await LoadCategories();
+        await LoadRetorques();
     }
 
-    private async Task LoadCategories()
+    private async Task LoadRetorques()
     {
         var response = await PipelineAppWebClient.Client.ActiveTireRetorques();
         if (response != null)

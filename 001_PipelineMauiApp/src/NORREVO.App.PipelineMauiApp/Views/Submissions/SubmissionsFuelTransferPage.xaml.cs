@@ -23,7 +23,7 @@ public partial class SubmissionsFuelTransferPage : ContentPage
 
     private async Task<string> CheckTransfer()
     {
-        string msg = await viewModel.CheckTranferData();
+        string msg = await viewModel.CheckTransferData();
         viewModel.StatusText = msg;
         viewModel.StatusIcon = "\ue002";
         viewModel.StatusIconColor = Colors.Red;
