@@ -36,7 +36,7 @@ namespace NORREVO.App.PipelineMauiApp.Models
         public string RequestDescription => Request.UnitNo;
         public string RequestDate => Request.CreatedDate.ToString("MMM d, yyyy");
         public string RequestNote => Request.RequestNote;
-        public string OdmeterReading => Request.Odometer > 0 ? $"{Request.Odometer:n1} km" : string.Empty;
+        public string OdometerReading => Request.Odometer > 0 ? $"{Request.Odometer:n1} km" : string.Empty;
         public string HoursReading => Request.HourMeter > 0 ? $"{Request.HourMeter:n1} hours" : string.Empty;
         public string RequestStatus => Request.Status;
     }

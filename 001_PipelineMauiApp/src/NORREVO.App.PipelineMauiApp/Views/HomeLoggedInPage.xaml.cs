@@ -59,8 +59,8 @@ public partial class HomeLoggedInPage : ContentPage
 
         if (response.Success)
         {
-            var itemmy = await Task.Run(() => response.Data.Items);
-            _landingItems = new ObservableCollection<LandingPageEntity>(itemmy);
+            var items = await Task.Run(() => response.Data.Items);
+            _landingItems = new ObservableCollection<LandingPageEntity>(items);
             _landingPage = response.Data;
             foreach (var item in _landingItems)
             {

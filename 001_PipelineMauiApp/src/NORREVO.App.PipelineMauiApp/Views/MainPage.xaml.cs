@@ -60,9 +60,9 @@ public partial class MainPage : Shell
         var mainShell = (MainPage)Shell.Current;
         var authenticated = await PipelineAppWebClient.Client.IsAuthenticated();
 
-        foreach (var Items in mainShell.Items)
+        foreach (var item in mainShell.Items)
         {
-            if (Items is FlyoutItem flyItem)
+            if (item is FlyoutItem flyItem)
             {
                 flyItem.FlyoutItemIsVisible = authenticated;
             }

@@ -282,7 +282,7 @@ public partial class TimeApprovalPage : ContentPage
             ButtonType = DXButtonType.Text,
             Content = "Cancel"
         };
-        cancelButton.Clicked += PlaceholderItemClick;
+        cancelButton.Clicked += CancelPopupClicked;
         popupContent.Add(cancelButton);
 
         popup.Content = popupContent;

@@ -34,10 +34,10 @@ public partial class ERREquipmentCategoriesPage : ContentPage
     {
         var selected = e.Item as EquipCategoryEntity;
 
-        var repsonse = await PipelineAppWebClient.Client.EquipmentInCategory(selected.EquipCategoryKey.ToString());
-        if (repsonse.Success)
+        var response = await PipelineAppWebClient.Client.EquipmentInCategory(selected.EquipCategoryKey.ToString());
+        if (response.Success)
         {
-            await Navigation.PushAsync(new ERREquipmentListPage(repsonse.Data, _actionType));
+            await Navigation.PushAsync(new ERREquipmentListPage(response.Data, _actionType));
         }
     }
 }

@@ -32,7 +32,7 @@ public partial class TimeApprovalPage : ContentPage
         ViewModel.CheckData();
     }
 
-    private void PlaceholderItemClick(object sender, EventArgs e)
+    private void CancelPopupClicked(object sender, EventArgs e)
     {
         if (popup.IsOpen)
         {
