@@ -148,9 +148,7 @@ namespace NORREVO.App.PipelineMauiApp.DataStore
         {
             var aList = alternativeID.Split("|");
 
-            var oklist = new List<EquipStubEntity>();
-
-            return await Task.FromResult(oklist);
+            return await Task.FromResult(new List<EquipStubEntity>());
         }
     }
 }

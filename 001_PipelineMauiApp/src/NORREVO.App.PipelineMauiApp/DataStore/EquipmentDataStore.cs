@@ -156,9 +156,7 @@ namespace NORREVO.App.PipelineMauiApp.DataStore
         {
             var aList = alternativeID.Split("|");
 
-            var oklist = new List<PipeLineEquipmentEntity>();
-
-            return await Task.FromResult(oklist);
+            return await Task.FromResult(new List<PipeLineEquipmentEntity>());
         }
     }
 }

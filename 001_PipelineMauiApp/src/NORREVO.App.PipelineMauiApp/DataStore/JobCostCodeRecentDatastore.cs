@@ -75,7 +75,7 @@ public class JobCostCodeRecentDatastore : IDataStore<JobCostCodeRecentEntity>
 
     public IEnumerable<JobCostCodeRecentEntity> GetItems(bool forceRefresh = false)
     {
-        return (List<JobCostCodeRecentEntity>)GetItemsAsync(forceRefresh).Result;
+        return GetItemsAsync(forceRefresh).Result;
     }
 
 

@@ -50,9 +50,7 @@ public class PayrollSupervisorsDataStore : IDataStore<EmployeeStubEntity>
 
     public async Task<IEnumerable<EmployeeStubEntity>> GetItemListAsync(string parentId)
     {
-        var ret = new List<EmployeeStubEntity>();
-
-        return await Task.FromResult(ret);
+        return await Task.FromResult(new List<EmployeeStubEntity>());
     }
 
     public async Task<IEnumerable<EmployeeStubEntity>> GetItemsAsync(bool forceRefresh = false)

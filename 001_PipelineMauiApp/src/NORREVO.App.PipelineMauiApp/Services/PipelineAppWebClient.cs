@@ -184,8 +184,7 @@ namespace NORREVO.App.PipelineMauiApp.Services
         {
             var userName = await SecureStorage.GetAsync("Username");
             var password = await SecureStorage.GetAsync("Password");
-            var retValue = await LoginUserPassword(userName, password);
-            return retValue;
+            return await LoginUserPassword(userName, password);
         }
 
         public async Task<bool> IsAuthenticated()

@@ -32,8 +32,7 @@ public class LoginViewModel : BaseViewModel
             {
                 if (await SecureStorage.GetAsync("Username") != null)
                 {
-                    string userName = (await SecureStorage.GetAsync("Username")).ToString();
-                    UserName = userName;
+                    UserName = await SecureStorage.GetAsync("Username");
                 }
 
             }
@@ -51,7 +50,7 @@ public class LoginViewModel : BaseViewModel
                 {
                     if (await SecureStorage.GetAsync("DeviceIdPact") != null)
                     {
-                        GlobalData.DeviceInformation.DUserIdPact = (await SecureStorage.GetAsync("DeviceIdPact")).ToString();
+                        GlobalData.DeviceInformation.DUserIdPact = await SecureStorage.GetAsync("DeviceIdPact");
                     }
                     else
                     {

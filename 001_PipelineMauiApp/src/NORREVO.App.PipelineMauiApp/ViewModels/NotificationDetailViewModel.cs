@@ -108,8 +108,7 @@ namespace NORREVO.App.PipelineMauiApp.ViewModels
 
         public async void OnDisappearing()
         {
-            var tmp = await PipelineMessageDataStore.GetItemAsync(Notification.PipelineMessageKey.ToString());
-            Notification = tmp;
+            Notification = await PipelineMessageDataStore.GetItemAsync(Notification.PipelineMessageKey.ToString());
         }
 
         public async void ApplyQueryAttributes(IDictionary<string, object> query)

@@ -216,9 +216,8 @@ namespace NORREVO.App.PipelineMauiApp.ViewModels
                     NextButtonText = "Please Enter Response";
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                var tmpMessage = ex.Message;
             }
 
             return await Task.FromResult(true);
@@ -331,8 +330,7 @@ namespace NORREVO.App.PipelineMauiApp.ViewModels
                 {
                     _QuestionIndex++;
 
-                    var textEntity = await PipelineQuestionOptionsDataStore.GetItemAsync(ResponseQuestions[_QuestionIndex].PipelineResponseQuestionKey.ToString());
-                    QuestionOptions = textEntity;
+                    QuestionOptions = await PipelineQuestionOptionsDataStore.GetItemAsync(ResponseQuestions[_QuestionIndex].PipelineResponseQuestionKey.ToString());
 
 
                     ShowTextEntry = false;

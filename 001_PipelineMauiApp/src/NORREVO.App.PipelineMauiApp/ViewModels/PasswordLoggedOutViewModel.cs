@@ -160,8 +160,7 @@ namespace NORREVO.App.PipelineMauiApp.ViewModels
             EmployeeNumber = string.Empty;
             NewPasswordButtonText = string.Empty;
 
-            string screenFunction = HttpUtility.UrlDecode(query["id"] as string);
-            _screenFunction = screenFunction;
+            _screenFunction = HttpUtility.UrlDecode(query["id"] as string);
 
             if (_screenFunction == "ResetPassword")
             {
@@ -364,7 +363,7 @@ namespace NORREVO.App.PipelineMauiApp.ViewModels
 
                 string correctedCode = new string(ResetCode.Where(char.IsDigit).ToArray());
                 
-                if(correctedEmpNumber.ToString().Length == 5 && correctedCode.ToString().Length == 6)
+                if(correctedEmpNumber.ToString().Length == 5 && correctedCode.Length == 6)
                 {
                     ServiceResponse<string> serverResponse =
                         await PipelineAppWebClient.Client.CheckPasswordResetCode(
@@ -372,7 +371,7 @@ namespace NORREVO.App.PipelineMauiApp.ViewModels
                             {
                                 NewCorpID = Int32.Parse(EmployeeNumber.Trim()),
                                 DeviceID = GlobalData.DeviceInformation.DUserIdPact,
-                                GeneratedCode = correctedCode.ToString()
+                                GeneratedCode = correctedCode
                             });
 
                     if (serverResponse != null)

@@ -113,7 +113,7 @@ namespace NORREVO.App.PipelineMauiApp.ViewModels
                         if (item.LeftBottomText == "Approved")
                             await Navigation.NavigateToAsync<PayrollHistoryViewViewModel>(item.ItemID.ToString());
                         else
-                            await Navigation.NavigateToAsync<PayrollEntryAddEditViewModel>((object)item.ItemID);
+                            await Navigation.NavigateToAsync<PayrollEntryAddEditViewModel>(item.ItemID);
                     }
 
 

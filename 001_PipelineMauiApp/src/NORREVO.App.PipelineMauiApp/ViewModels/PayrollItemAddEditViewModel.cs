@@ -36,8 +36,8 @@ namespace NORREVO.App.PipelineMauiApp.ViewModels
     public PayrollItemAddEditViewModel()
     {
       this.Title = "Payroll Work Item";
-      this.RemoveButton = (ICommand) new Command(new Action(this.OnRemove));
-      this.SaveButton = (ICommand) new Command(new Action(this.OnSave));
+      this.RemoveButton = new Command(this.OnRemove);
+      this.SaveButton = new Command(this.OnSave);
     }
 
     private async void OnRemove()
@@ -48,7 +48,7 @@ namespace NORREVO.App.PipelineMauiApp.ViewModels
         {
           this.StatusText = "Removing Item...";
           this.StatusIcon = "\uE161";
-          this.StatusIconColor = (Color) Colors.Green;
+          this.StatusIconColor = Colors.Green;
           this.SaveEnabled = false;
           this.RemoveEnabled = false;
           this.IsSaving = true;
@@ -76,7 +76,7 @@ namespace NORREVO.App.PipelineMauiApp.ViewModels
           return;
         this.StatusText = "Saving...";
         this.StatusIcon = "\uE161";
-        this.StatusIconColor = (Color) Colors.Green;
+        this.StatusIconColor = Colors.Green;
         this.SaveEnabled = false;
         this.RemoveEnabled = false;
         this.IsSaving = true;
@@ -84,13 +84,13 @@ namespace NORREVO.App.PipelineMauiApp.ViewModels
         {
           this.StatusText = "Saving...";
           this.StatusIcon = "\uE161";
-          this.StatusIconColor = (Color) Colors.Green;
+          this.StatusIconColor = Colors.Green;
           this.SaveEnabled = false;
           this.RemoveEnabled = false;
           this.IsSaving = true;
           bool hasChanges = false;
-          this.SelectedJob = this.JobList.Where<PipeLineEmpTimeJobLookUpEntity>((Func<PipeLineEmpTimeJobLookUpEntity, bool>) (x => x.JobNumberDescriptionText.Contains(this.JobDescriptionText))).FirstOrDefault<PipeLineEmpTimeJobLookUpEntity>();
-          this.SelectedCostCode = this.CostCodeList.Where<PipeLineEmpTimeCostCodeLookUpEntity>((Func<PipeLineEmpTimeCostCodeLookUpEntity, bool>) (x => x.CostCodeNumberDescriptionText.Contains(this.CostCodeText))).FirstOrDefault<PipeLineEmpTimeCostCodeLookUpEntity>();
+          this.SelectedJob = this.JobList.Where<PipeLineEmpTimeJobLookUpEntity>(x => x.JobNumberDescriptionText.Contains(this.JobDescriptionText)).FirstOrDefault<PipeLineEmpTimeJobLookUpEntity>();
+          this.SelectedCostCode = this.CostCodeList.Where<PipeLineEmpTimeCostCodeLookUpEntity>(x => x.CostCodeNumberDescriptionText.Contains(this.CostCodeText)).FirstOrDefault<PipeLineEmpTimeCostCodeLookUpEntity>();
           string eqNo = this.EquipmentText.IsNullOrEmptyOrWhitespace() ? string.Empty : this.SelectedEquipment.EqNumber;
           if (!this.EquipmentText.IsNullOrEmptyOrWhitespace() && this.EquipmentText != "Select Equipment")
             eqNo = this.SelectedEquipment.EqNumber;
@@ -339,7 +339,7 @@ namespace NORREVO.App.PipelineMauiApp.ViewModels
       set => this.SetProperty<string>(ref this.statusIcon, value, nameof (StatusIcon));
     }
 
-    private Color statusIconColor = (Color) Colors.Grey;
+    private Color statusIconColor = Colors.Grey;
 
     public Color StatusIconColor
     {
@@ -389,7 +389,7 @@ namespace NORREVO.App.PipelineMauiApp.ViewModels
         if (this.IsBusy)
           return await Task.FromResult<bool>(false);
         this.SaveEnabled = false;
-        if (!PayrollItemAddEditViewModel._isNewItem && this.ItemData != null && this.ItemData.IsReadOnlyEnum == default (TimeEntryReadonlyFlag))
+        if (!PayrollItemAddEditViewModel._isNewItem && this.ItemData != null && this.ItemData.IsReadOnlyEnum == TimeEntryReadonlyFlag.None)
         {
           this.RemoveEnabled = true;
           this.ShowRemove = true;
@@ -404,7 +404,7 @@ namespace NORREVO.App.PipelineMauiApp.ViewModels
           this.SaveEnabled = false;
           this.StatusText = "Missing Job";
           this.StatusIcon = "\uE002";
-          this.StatusIconColor = (Color) Colors.Red;
+          this.StatusIconColor = Colors.Red;
           return await Task.FromResult<bool>(this.SaveEnabled);
         }
         if (this.CostCodeText.IsNullOrEmptyOrWhitespace() || this.CostCodeText == "Select Cost Code")
@@ -412,25 +412,25 @@ namespace NORREVO.App.PipelineMauiApp.ViewModels
           this.SaveEnabled = false;
           this.StatusText = "Missing Cost Code";
           this.StatusIcon = "\uE002";
-          this.StatusIconColor = (Color) Colors.Red;
+          this.StatusIconColor = Colors.Red;
           return await Task.FromResult<bool>(this.SaveEnabled);
         }
-        if (this.SelectedJob.JobNumberDescriptionText != this.JobDescriptionText && this.JobList.Where<PipeLineEmpTimeJobLookUpEntity>((Func<PipeLineEmpTimeJobLookUpEntity, bool>) (x => x.JobNumberDescriptionText.Contains(this.JobDescriptionText))).Any<PipeLineEmpTimeJobLookUpEntity>())
-          this.SelectedJob = this.JobList.Where<PipeLineEmpTimeJobLookUpEntity>((Func<PipeLineEmpTimeJobLookUpEntity, bool>) (x => x.JobNumberDescriptionText.Contains(this.JobDescriptionText))).FirstOrDefault<PipeLineEmpTimeJobLookUpEntity>();
+        if (this.SelectedJob.JobNumberDescriptionText != this.JobDescriptionText && this.JobList.Where<PipeLineEmpTimeJobLookUpEntity>(x => x.JobNumberDescriptionText.Contains(this.JobDescriptionText)).Any<PipeLineEmpTimeJobLookUpEntity>())
+          this.SelectedJob = this.JobList.Where<PipeLineEmpTimeJobLookUpEntity>(x => x.JobNumberDescriptionText.Contains(this.JobDescriptionText)).FirstOrDefault<PipeLineEmpTimeJobLookUpEntity>();
         if (this.CostCodeList.Count == 0 || this.CostCodeList[0].JobNumber != this.SelectedJob.JobNumber)
         {
           IEnumerable<PipeLineEmpTimeCostCodeLookUpEntity> costCodeLookUps = await CostCodeDataStore.GetItemListAsync(this.selectedJob.JobId + "|" + this.selectedJob.JobNumber);
           this.CostCodeList = costCodeLookUps.ToList<PipeLineEmpTimeCostCodeLookUpEntity>();
         }
-        if (this.SelectedCostCode.CostCodeNumberDescriptionText != this.CostCodeText && this.CostCodeText != "Select Cost Code" && this.CostCodeList.Where<PipeLineEmpTimeCostCodeLookUpEntity>((Func<PipeLineEmpTimeCostCodeLookUpEntity, bool>) (x => x.CostCodeNumberDescriptionText.Contains(this.CostCodeText))).Any<PipeLineEmpTimeCostCodeLookUpEntity>())
-          this.SelectedCostCode = this.CostCodeList.Where<PipeLineEmpTimeCostCodeLookUpEntity>((Func<PipeLineEmpTimeCostCodeLookUpEntity, bool>) (x => x.CostCodeNumberDescriptionText.Contains(this.CostCodeText))).FirstOrDefault<PipeLineEmpTimeCostCodeLookUpEntity>();
+        if (this.SelectedCostCode.CostCodeNumberDescriptionText != this.CostCodeText && this.CostCodeText != "Select Cost Code" && this.CostCodeList.Where<PipeLineEmpTimeCostCodeLookUpEntity>(x => x.CostCodeNumberDescriptionText.Contains(this.CostCodeText)).Any<PipeLineEmpTimeCostCodeLookUpEntity>())
+          this.SelectedCostCode = this.CostCodeList.Where<PipeLineEmpTimeCostCodeLookUpEntity>(x => x.CostCodeNumberDescriptionText.Contains(this.CostCodeText)).FirstOrDefault<PipeLineEmpTimeCostCodeLookUpEntity>();
         if (this.SelectedCostCode == null)
         {
           this.CostCodeText = "Select Cost Code";
           this.SaveEnabled = false;
           this.StatusText = "Invalid Cost Code";
           this.StatusIcon = "\uE002";
-          this.StatusIconColor = (Color) Colors.Red;
+          this.StatusIconColor = Colors.Red;
           return await Task.FromResult<bool>(this.SaveEnabled);
         }
         if (this.SelectedCostCode.EquipmentNotPossible == 1)
@@ -447,12 +447,12 @@ namespace NORREVO.App.PipelineMauiApp.ViewModels
             this.EquipmentText = "Select Equipment";
             this.StatusText = "Missing Equipment";
             this.StatusIcon = "\uE002";
-            this.StatusIconColor = (Color) Colors.Red;
+            this.StatusIconColor = Colors.Red;
             return await Task.FromResult<bool>(this.SaveEnabled);
           }
-          if (this.EquipmentList.Where<PipeLineEquipmentEntity>((Func<PipeLineEquipmentEntity, bool>) (x => x.EquipmentNumberDescriptionText.Contains(this.EquipmentText))).Any<PipeLineEquipmentEntity>())
+          if (this.EquipmentList.Where<PipeLineEquipmentEntity>(x => x.EquipmentNumberDescriptionText.Contains(this.EquipmentText)).Any<PipeLineEquipmentEntity>())
           {
-            this.SelectedEquipment = this.EquipmentList.Where<PipeLineEquipmentEntity>((Func<PipeLineEquipmentEntity, bool>) (x => x.EquipmentNumberDescriptionText.Contains(this.EquipmentText))).FirstOrDefault<PipeLineEquipmentEntity>();
+            this.SelectedEquipment = this.EquipmentList.Where<PipeLineEquipmentEntity>(x => x.EquipmentNumberDescriptionText.Contains(this.EquipmentText)).FirstOrDefault<PipeLineEquipmentEntity>();
           }
           else
           {
@@ -460,7 +460,7 @@ namespace NORREVO.App.PipelineMauiApp.ViewModels
             this.SaveEnabled = false;
             this.StatusText = "Invalid Equipment";
             this.StatusIcon = "\uE002";
-            this.StatusIconColor = (Color) Colors.Red;
+            this.StatusIconColor = Colors.Red;
             return await Task.FromResult<bool>(this.SaveEnabled);
           }
         }
@@ -472,7 +472,7 @@ namespace NORREVO.App.PipelineMauiApp.ViewModels
           else
             this.StatusText = "Work Hours have to be less than 24.0";
           this.StatusIcon = "\uE002";
-          this.StatusIconColor = (Color) Colors.Red;
+          this.StatusIconColor = Colors.Red;
           return await Task.FromResult<bool>(this.SaveEnabled);
         }
         this.SaveEnabled = true;
@@ -606,16 +606,16 @@ namespace NORREVO.App.PipelineMauiApp.ViewModels
           if (this.SelectedJob.JobId.IsNullOrEmptyOrWhitespace() && this.JobText.Trim().IsNotNullOrEmptyOrWhitespace() || !this.JobText.Contains(this.SelectedJob.JobNumberDescriptionText) && this.JobText.Trim().IsNotNullOrEmptyOrWhitespace())
           {
             string tmpJobText = this.JobText.Length > 20 ? this.JobText.Substring(0, 20) : this.JobText;
-            if (this.SelectRecent.JobCostCodeDescriptionText != this.JobText && this.JobRecentList.Where<JobCostCodeRecentEntity>((Func<JobCostCodeRecentEntity, bool>) (x => x.JobCostCodeDescriptionText.Contains(this.JobText))).Any<JobCostCodeRecentEntity>())
+            if (this.SelectRecent.JobCostCodeDescriptionText != this.JobText && this.JobRecentList.Where<JobCostCodeRecentEntity>(x => x.JobCostCodeDescriptionText.Contains(this.JobText)).Any<JobCostCodeRecentEntity>())
             {
-              this.SelectRecent = this.JobRecentList.Where<JobCostCodeRecentEntity>((Func<JobCostCodeRecentEntity, bool>) (x => x.JobCostCodeDescriptionText.Contains(this.JobText))).FirstOrDefault<JobCostCodeRecentEntity>();
-              this.SelectedJob = this.JobList.Where<PipeLineEmpTimeJobLookUpEntity>((Func<PipeLineEmpTimeJobLookUpEntity, bool>) (x => x.JobNumber == this.SelectRecent.JobNumber)).FirstOrDefault<PipeLineEmpTimeJobLookUpEntity>();
+              this.SelectRecent = this.JobRecentList.Where<JobCostCodeRecentEntity>(x => x.JobCostCodeDescriptionText.Contains(this.JobText)).FirstOrDefault<JobCostCodeRecentEntity>();
+              this.SelectedJob = this.JobList.Where<PipeLineEmpTimeJobLookUpEntity>(x => x.JobNumber == this.SelectRecent.JobNumber).FirstOrDefault<PipeLineEmpTimeJobLookUpEntity>();
               this.JobNumberText = this.SelectedJob.JobNumber;
               this.JobDescriptionText = this.SelectedJob.JobNumberDescriptionText;
               await this.MakeCostCodeList();
-              if (this.CostCodeList.Where<PipeLineEmpTimeCostCodeLookUpEntity>((Func<PipeLineEmpTimeCostCodeLookUpEntity, bool>) (x => x.CostCodeNumber == this.SelectRecent.CostCodeNumber)).Any<PipeLineEmpTimeCostCodeLookUpEntity>())
+              if (this.CostCodeList.Where<PipeLineEmpTimeCostCodeLookUpEntity>(x => x.CostCodeNumber == this.SelectRecent.CostCodeNumber).Any<PipeLineEmpTimeCostCodeLookUpEntity>())
               {
-                this.SelectedCostCode = this.CostCodeList.Where<PipeLineEmpTimeCostCodeLookUpEntity>((Func<PipeLineEmpTimeCostCodeLookUpEntity, bool>) (x => x.CostCodeNumber == this.SelectRecent.CostCodeNumber)).FirstOrDefault<PipeLineEmpTimeCostCodeLookUpEntity>();
+                this.SelectedCostCode = this.CostCodeList.Where<PipeLineEmpTimeCostCodeLookUpEntity>(x => x.CostCodeNumber == this.SelectRecent.CostCodeNumber).FirstOrDefault<PipeLineEmpTimeCostCodeLookUpEntity>();
                 this.CostCodeText = this.selectedCostCode.CostCodeNumberDescriptionText;
               }
               else
@@ -627,9 +627,9 @@ namespace NORREVO.App.PipelineMauiApp.ViewModels
               {
                 if (this.EquipmentList.Count == 0)
                   await this.MakeEquipmentList();
-                if (this.EquipmentList.Where<PipeLineEquipmentEntity>((Func<PipeLineEquipmentEntity, bool>) (x => x.EqNumber == this.SelectRecent.EqNumber)).Any<PipeLineEquipmentEntity>())
+                if (this.EquipmentList.Where<PipeLineEquipmentEntity>(x => x.EqNumber == this.SelectRecent.EqNumber).Any<PipeLineEquipmentEntity>())
                 {
-                  this.SelectedEquipment = this.EquipmentList.Where<PipeLineEquipmentEntity>((Func<PipeLineEquipmentEntity, bool>) (x => x.EqNumber == this.SelectRecent.EqNumber)).FirstOrDefault<PipeLineEquipmentEntity>();
+                  this.SelectedEquipment = this.EquipmentList.Where<PipeLineEquipmentEntity>(x => x.EqNumber == this.SelectRecent.EqNumber).FirstOrDefault<PipeLineEquipmentEntity>();
                   this.EquipmentEnabled = true;
                   this.EquipmentText = this.SelectedEquipment.EquipmentNumberDescriptionText;
                 }
@@ -641,9 +641,9 @@ namespace NORREVO.App.PipelineMauiApp.ViewModels
                 }
               }
             }
-            else if (this.JobList.Where<PipeLineEmpTimeJobLookUpEntity>((Func<PipeLineEmpTimeJobLookUpEntity, bool>) (x => x.JobNumberDescriptionText.StartsWith(tmpJobText))).Any<PipeLineEmpTimeJobLookUpEntity>())
+            else if (this.JobList.Where<PipeLineEmpTimeJobLookUpEntity>(x => x.JobNumberDescriptionText.StartsWith(tmpJobText)).Any<PipeLineEmpTimeJobLookUpEntity>())
             {
-              this.SelectedJob = this.JobList.Where<PipeLineEmpTimeJobLookUpEntity>((Func<PipeLineEmpTimeJobLookUpEntity, bool>) (x => x.JobNumberDescriptionText.StartsWith(tmpJobText))).FirstOrDefault<PipeLineEmpTimeJobLookUpEntity>();
+              this.SelectedJob = this.JobList.Where<PipeLineEmpTimeJobLookUpEntity>(x => x.JobNumberDescriptionText.StartsWith(tmpJobText)).FirstOrDefault<PipeLineEmpTimeJobLookUpEntity>();
               this.JobNumberText = this.SelectedJob.JobNumber;
               if (this.SelectRecent.JobID.IsNotNullOrEmptyOrWhitespace() && this.SelectRecent.JobID != this.SelectedJob.JobId)
                 this.SelectRecent = new JobCostCodeRecentEntity();
@@ -660,9 +660,9 @@ namespace NORREVO.App.PipelineMauiApp.ViewModels
           else
           {
             if (this.SelectedCostCode == null && this.CostCodeText.IsNotNullOrEmptyOrWhitespace())
-              this.SelectedCostCode = this.CostCodeList.Where<PipeLineEmpTimeCostCodeLookUpEntity>((Func<PipeLineEmpTimeCostCodeLookUpEntity, bool>) (x => x.CostCodeNumberDescriptionText.Contains(this.CostCodeText))).FirstOrDefault<PipeLineEmpTimeCostCodeLookUpEntity>();
+              this.SelectedCostCode = this.CostCodeList.Where<PipeLineEmpTimeCostCodeLookUpEntity>(x => x.CostCodeNumberDescriptionText.Contains(this.CostCodeText)).FirstOrDefault<PipeLineEmpTimeCostCodeLookUpEntity>();
             if (this.SelectedCostCode.CostCodeNumberDescriptionText != this.CostCodeText)
-              this.SelectedCostCode = this.CostCodeList.Where<PipeLineEmpTimeCostCodeLookUpEntity>((Func<PipeLineEmpTimeCostCodeLookUpEntity, bool>) (x => x.CostCodeNumberDescriptionText.Contains(this.CostCodeText))).FirstOrDefault<PipeLineEmpTimeCostCodeLookUpEntity>();
+              this.SelectedCostCode = this.CostCodeList.Where<PipeLineEmpTimeCostCodeLookUpEntity>(x => x.CostCodeNumberDescriptionText.Contains(this.CostCodeText)).FirstOrDefault<PipeLineEmpTimeCostCodeLookUpEntity>();
             if (this.SelectedCostCode.EquipmentNotPossible == 1)
             {
               this.EquipmentText = "Select Equipment";
@@ -699,12 +699,12 @@ namespace NORREVO.App.PipelineMauiApp.ViewModels
       this.JobList = jobLookUps.ToList<PipeLineEmpTimeJobLookUpEntity>();
       this.JobRecentList = (await JobCostCodeRecentDatastore.GetItemsAsync(false)).ToList<JobCostCodeRecentEntity>();
       await this.MakeJobList();
-      if (this.JobList.Where<PipeLineEmpTimeJobLookUpEntity>((Func<PipeLineEmpTimeJobLookUpEntity, bool>) (x => x.JobNumber == item.JobNo)).Count<PipeLineEmpTimeJobLookUpEntity>() != 0)
+      if (this.JobList.Where<PipeLineEmpTimeJobLookUpEntity>(x => x.JobNumber == item.JobNo).Count<PipeLineEmpTimeJobLookUpEntity>() != 0)
       {
-        this.JobText = this.JobList.Where<PipeLineEmpTimeJobLookUpEntity>((Func<PipeLineEmpTimeJobLookUpEntity, bool>) (x => x.JobNumber == item.JobNo)).FirstOrDefault<PipeLineEmpTimeJobLookUpEntity>().JobNumberDescriptionText;
-        this.JobNumberText = this.JobList.Where<PipeLineEmpTimeJobLookUpEntity>((Func<PipeLineEmpTimeJobLookUpEntity, bool>) (x => x.JobNumber == item.JobNo)).FirstOrDefault<PipeLineEmpTimeJobLookUpEntity>().JobNumber;
-        this.JobDescriptionText = this.JobList.Where<PipeLineEmpTimeJobLookUpEntity>((Func<PipeLineEmpTimeJobLookUpEntity, bool>) (x => x.JobNumber == item.JobNo)).FirstOrDefault<PipeLineEmpTimeJobLookUpEntity>().JobNumberDescriptionText;
-        this.SelectedJob = this.JobList.Where<PipeLineEmpTimeJobLookUpEntity>((Func<PipeLineEmpTimeJobLookUpEntity, bool>) (x => x.JobNumber == item.JobNo)).FirstOrDefault<PipeLineEmpTimeJobLookUpEntity>();
+        this.JobText = this.JobList.Where<PipeLineEmpTimeJobLookUpEntity>(x => x.JobNumber == item.JobNo).FirstOrDefault<PipeLineEmpTimeJobLookUpEntity>().JobNumberDescriptionText;
+        this.JobNumberText = this.JobList.Where<PipeLineEmpTimeJobLookUpEntity>(x => x.JobNumber == item.JobNo).FirstOrDefault<PipeLineEmpTimeJobLookUpEntity>().JobNumber;
+        this.JobDescriptionText = this.JobList.Where<PipeLineEmpTimeJobLookUpEntity>(x => x.JobNumber == item.JobNo).FirstOrDefault<PipeLineEmpTimeJobLookUpEntity>().JobNumberDescriptionText;
+        this.SelectedJob = this.JobList.Where<PipeLineEmpTimeJobLookUpEntity>(x => x.JobNumber == item.JobNo).FirstOrDefault<PipeLineEmpTimeJobLookUpEntity>();
       }
       else
       {
@@ -713,10 +713,10 @@ namespace NORREVO.App.PipelineMauiApp.ViewModels
         this.JobDescriptionText = $"{item.JobNo}\r\n{item.JobDesc}";
       }
       await this.MakeCostCodeList();
-      if (this.CostCodeList.Where<PipeLineEmpTimeCostCodeLookUpEntity>((Func<PipeLineEmpTimeCostCodeLookUpEntity, bool>) (x => x.CostCodeNumber == item.CC)).Count<PipeLineEmpTimeCostCodeLookUpEntity>() != 0)
+      if (this.CostCodeList.Where<PipeLineEmpTimeCostCodeLookUpEntity>(x => x.CostCodeNumber == item.CC).Count<PipeLineEmpTimeCostCodeLookUpEntity>() != 0)
       {
-        this.CostCodeText = this.CostCodeList.Where<PipeLineEmpTimeCostCodeLookUpEntity>((Func<PipeLineEmpTimeCostCodeLookUpEntity, bool>) (x => x.CostCodeNumber == item.CC)).FirstOrDefault<PipeLineEmpTimeCostCodeLookUpEntity>().CostCodeNumberDescriptionText;
-        this.SelectedCostCode = this.CostCodeList.Where<PipeLineEmpTimeCostCodeLookUpEntity>((Func<PipeLineEmpTimeCostCodeLookUpEntity, bool>) (x => x.CostCodeNumber == item.CC)).FirstOrDefault<PipeLineEmpTimeCostCodeLookUpEntity>();
+        this.CostCodeText = this.CostCodeList.Where<PipeLineEmpTimeCostCodeLookUpEntity>(x => x.CostCodeNumber == item.CC).FirstOrDefault<PipeLineEmpTimeCostCodeLookUpEntity>().CostCodeNumberDescriptionText;
+        this.SelectedCostCode = this.CostCodeList.Where<PipeLineEmpTimeCostCodeLookUpEntity>(x => x.CostCodeNumber == item.CC).FirstOrDefault<PipeLineEmpTimeCostCodeLookUpEntity>();
       }
       else
         this.CostCodeText = $"{item.CC}\r\n{item.CCDesc}";
@@ -724,8 +724,8 @@ namespace NORREVO.App.PipelineMauiApp.ViewModels
         await this.MakeEquipmentList();
       if (item.EqNo.IsNullOrEmptyOrWhitespace())
         this.EquipmentText = "Select Equipment";
-      else if (this.EquipmentList.Where<PipeLineEquipmentEntity>((Func<PipeLineEquipmentEntity, bool>) (x => x.EqNumber == item.EqNo)).Count<PipeLineEquipmentEntity>() != 0)
-        this.EquipmentText = this.EquipmentList.Where<PipeLineEquipmentEntity>((Func<PipeLineEquipmentEntity, bool>) (x => x.EqNumber == item.EqNo)).FirstOrDefault<PipeLineEquipmentEntity>().EquipmentNumberDescriptionText;
+      else if (this.EquipmentList.Where<PipeLineEquipmentEntity>(x => x.EqNumber == item.EqNo).Count<PipeLineEquipmentEntity>() != 0)
+        this.EquipmentText = this.EquipmentList.Where<PipeLineEquipmentEntity>(x => x.EqNumber == item.EqNo).FirstOrDefault<PipeLineEquipmentEntity>().EquipmentNumberDescriptionText;
       else
         this.EquipmentText = item.EqNo + "\r\n" + item.EqDesc;
       this.HoursWorked = item.Hours;
@@ -742,20 +742,20 @@ namespace NORREVO.App.PipelineMauiApp.ViewModels
       {
         foreach (JobCostCodeRecentEntity tmp in this.JobRecentList)
         {
-          PipeLineEmpTimeJobLookUpEntity pipeLineEmpTimeJobLookUpEntity = this.JobList.Where<PipeLineEmpTimeJobLookUpEntity>((Func<PipeLineEmpTimeJobLookUpEntity, bool>) (x => x.JobNumber == tmp.JobNumber)).FirstOrDefault<PipeLineEmpTimeJobLookUpEntity>();
+          PipeLineEmpTimeJobLookUpEntity pipeLineEmpTimeJobLookUpEntity = this.JobList.Where<PipeLineEmpTimeJobLookUpEntity>(x => x.JobNumber == tmp.JobNumber).FirstOrDefault<PipeLineEmpTimeJobLookUpEntity>();
           if (pipeLineEmpTimeJobLookUpEntity != null)
           {
             tmp.JobID = pipeLineEmpTimeJobLookUpEntity.JobId;
             tmp.JobDescriptionRaw = pipeLineEmpTimeJobLookUpEntity.JobDescriptionRaw;
           }
         }
-        foreach (JobCostCodeRecentEntity jobCostCodeRecentEntity in this.JobRecentList.Where<JobCostCodeRecentEntity>((Func<JobCostCodeRecentEntity, bool>) (x => x.JobID.IsNotNullOrEmptyOrWhitespace())).ToList<JobCostCodeRecentEntity>().OrderBy<JobCostCodeRecentEntity, string>((Func<JobCostCodeRecentEntity, string>) (x => x.JobPrefix)).ThenBy<JobCostCodeRecentEntity, int>((Func<JobCostCodeRecentEntity, int>) (x => x.JobSuffix)).ToList<JobCostCodeRecentEntity>())
+        foreach (JobCostCodeRecentEntity jobCostCodeRecentEntity in this.JobRecentList.Where<JobCostCodeRecentEntity>(x => x.JobID.IsNotNullOrEmptyOrWhitespace()).ToList<JobCostCodeRecentEntity>().OrderBy<JobCostCodeRecentEntity, string>(x => x.JobPrefix).ThenBy<JobCostCodeRecentEntity, int>(x => x.JobSuffix).ToList<JobCostCodeRecentEntity>())
         {
           if (!this.JobDescriptionList.Contains(jobCostCodeRecentEntity.JobCostCodeDescriptionText ?? ""))
             this.JobDescriptionList.Add(jobCostCodeRecentEntity.JobCostCodeDescriptionText ?? "");
         }
       }
-      foreach (PipeLineEmpTimeJobLookUpEntity timeJobLookUpEntity in this.JobList.OrderBy<PipeLineEmpTimeJobLookUpEntity, string>((Func<PipeLineEmpTimeJobLookUpEntity, string>) (x => x.JobType)).ThenBy<PipeLineEmpTimeJobLookUpEntity, string>((Func<PipeLineEmpTimeJobLookUpEntity, string>) (x => x.JobPrefix)).ThenBy<PipeLineEmpTimeJobLookUpEntity, int>((Func<PipeLineEmpTimeJobLookUpEntity, int>) (x => x.JobSuffix)).ToList<PipeLineEmpTimeJobLookUpEntity>())
+      foreach (PipeLineEmpTimeJobLookUpEntity timeJobLookUpEntity in this.JobList.OrderBy<PipeLineEmpTimeJobLookUpEntity, string>(x => x.JobType).ThenBy<PipeLineEmpTimeJobLookUpEntity, string>(x => x.JobPrefix).ThenBy<PipeLineEmpTimeJobLookUpEntity, int>(x => x.JobSuffix).ToList<PipeLineEmpTimeJobLookUpEntity>())
         this.JobDescriptionList.Add(timeJobLookUpEntity.JobNumberDescriptionText ?? "");
       return true;
     }
@@ -775,24 +775,24 @@ namespace NORREVO.App.PipelineMauiApp.ViewModels
       this.CostCodeDescriptionList.Clear();
       if (this.JobRecentList.Count > 0 && !this.selectedJob.JobId.IsNullOrEmptyOrWhitespace())
       {
-        foreach (JobCostCodeRecentEntity tmp in this.JobRecentList.OrderBy<JobCostCodeRecentEntity, int>((Func<JobCostCodeRecentEntity, int>) (x => x.CostCodeNumeric)).ThenBy<JobCostCodeRecentEntity, string>((Func<JobCostCodeRecentEntity, string>) (x => x.CostCodeText)).ToList<JobCostCodeRecentEntity>())
+        foreach (JobCostCodeRecentEntity tmp in this.JobRecentList.OrderBy<JobCostCodeRecentEntity, int>(x => x.CostCodeNumeric).ThenBy<JobCostCodeRecentEntity, string>(x => x.CostCodeText).ToList<JobCostCodeRecentEntity>())
         {
-          if (tmp != null && tmp.CostCodeNumber.IsNotNullOrEmptyOrWhitespace() && this.CostCodeList.Where<PipeLineEmpTimeCostCodeLookUpEntity>((Func<PipeLineEmpTimeCostCodeLookUpEntity, bool>) (x => x.CostCodeNumber == tmp.CostCodeNumber)).Any<PipeLineEmpTimeCostCodeLookUpEntity>())
+          if (tmp != null && tmp.CostCodeNumber.IsNotNullOrEmptyOrWhitespace() && this.CostCodeList.Where<PipeLineEmpTimeCostCodeLookUpEntity>(x => x.CostCodeNumber == tmp.CostCodeNumber).Any<PipeLineEmpTimeCostCodeLookUpEntity>())
           {
-            int num = this.CostCodeList.Where<PipeLineEmpTimeCostCodeLookUpEntity>((Func<PipeLineEmpTimeCostCodeLookUpEntity, bool>) (x => x.CostCodeNumberDescriptionText == tmp.CostCodeNumberDescriptionText)).Count<PipeLineEmpTimeCostCodeLookUpEntity>();
+            int num = this.CostCodeList.Where<PipeLineEmpTimeCostCodeLookUpEntity>(x => x.CostCodeNumberDescriptionText == tmp.CostCodeNumberDescriptionText).Count<PipeLineEmpTimeCostCodeLookUpEntity>();
             if (!this.CostCodeDescriptionList.Contains(tmp.CostCodeNumberDescriptionText ?? "") && num > 0)
               this.CostCodeDescriptionList.Add(tmp.CostCodeNumberDescriptionText ?? "");
           }
         }
       }
-      foreach (PipeLineEmpTimeCostCodeLookUpEntity costCodeLookUpEntity in this.CostCodeList.OrderBy<PipeLineEmpTimeCostCodeLookUpEntity, int>((Func<PipeLineEmpTimeCostCodeLookUpEntity, int>) (x => x.CostCodeNumeric)).ThenBy<PipeLineEmpTimeCostCodeLookUpEntity, string>((Func<PipeLineEmpTimeCostCodeLookUpEntity, string>) (x => x.CostCodeText)).ToList<PipeLineEmpTimeCostCodeLookUpEntity>())
+      foreach (PipeLineEmpTimeCostCodeLookUpEntity costCodeLookUpEntity in this.CostCodeList.OrderBy<PipeLineEmpTimeCostCodeLookUpEntity, int>(x => x.CostCodeNumeric).ThenBy<PipeLineEmpTimeCostCodeLookUpEntity, string>(x => x.CostCodeText).ToList<PipeLineEmpTimeCostCodeLookUpEntity>())
       {
         if (!this.CostCodeDescriptionList.Contains(costCodeLookUpEntity.CostCodeNumberDescriptionText ?? ""))
           this.CostCodeDescriptionList.Add(costCodeLookUpEntity.CostCodeNumberDescriptionText ?? "");
       }
       if (!this.CostCodeText.IsNullOrEmptyOrWhitespace() && this.CostCodeText != "Select Cost Code")
       {
-        this.SelectedCostCode = this.CostCodeList.Where<PipeLineEmpTimeCostCodeLookUpEntity>((Func<PipeLineEmpTimeCostCodeLookUpEntity, bool>) (x => x.CostCodeNumberDescriptionText == this.CostCodeText)).FirstOrDefault<PipeLineEmpTimeCostCodeLookUpEntity>();
+        this.SelectedCostCode = this.CostCodeList.Where<PipeLineEmpTimeCostCodeLookUpEntity>(x => x.CostCodeNumberDescriptionText == this.CostCodeText).FirstOrDefault<PipeLineEmpTimeCostCodeLookUpEntity>();
         if (this.SelectedCostCode == null)
           this.CostCodeText = "Select Cost Code";
       }
@@ -806,14 +806,14 @@ namespace NORREVO.App.PipelineMauiApp.ViewModels
       this.EquipmentDescriptionList.Clear();
       if (this.JobRecentList.Count > 0)
       {
-        foreach (JobCostCodeRecentEntity tmp in this.JobRecentList.Where<JobCostCodeRecentEntity>((Func<JobCostCodeRecentEntity, bool>) (x => x.EqNumber.IsNotNullOrEmptyOrWhitespace())).OrderBy<JobCostCodeRecentEntity, string>((Func<JobCostCodeRecentEntity, string>) (x => x.EqNumber)).ToList<JobCostCodeRecentEntity>())
+        foreach (JobCostCodeRecentEntity tmp in this.JobRecentList.Where<JobCostCodeRecentEntity>(x => x.EqNumber.IsNotNullOrEmptyOrWhitespace()).OrderBy<JobCostCodeRecentEntity, string>(x => x.EqNumber).ToList<JobCostCodeRecentEntity>())
         {
-          PipeLineEquipmentEntity lineEquipmentEntity = this.EquipmentList.Where<PipeLineEquipmentEntity>((Func<PipeLineEquipmentEntity, bool>) (x => x.EqNumber == tmp.EqNumber)).FirstOrDefault<PipeLineEquipmentEntity>();
+          PipeLineEquipmentEntity lineEquipmentEntity = this.EquipmentList.Where<PipeLineEquipmentEntity>(x => x.EqNumber == tmp.EqNumber).FirstOrDefault<PipeLineEquipmentEntity>();
           if (lineEquipmentEntity != null && lineEquipmentEntity.EqNumber.IsNotNullOrEmptyOrWhitespace() && !this.EquipmentDescriptionList.Contains(lineEquipmentEntity.EquipmentNumberDescriptionText ?? ""))
             this.EquipmentDescriptionList.Add(lineEquipmentEntity.EquipmentNumberDescriptionText ?? "");
         }
       }
-      foreach (PipeLineEquipmentEntity lineEquipmentEntity in this.EquipmentList.OrderBy<PipeLineEquipmentEntity, string>((Func<PipeLineEquipmentEntity, string>) (x => x.EquipmentPrefix)).ThenBy<PipeLineEquipmentEntity, int>((Func<PipeLineEquipmentEntity, int>) (x => x.EquipmentSuffix)).ToList<PipeLineEquipmentEntity>())
+      foreach (PipeLineEquipmentEntity lineEquipmentEntity in this.EquipmentList.OrderBy<PipeLineEquipmentEntity, string>(x => x.EquipmentPrefix).ThenBy<PipeLineEquipmentEntity, int>(x => x.EquipmentSuffix).ToList<PipeLineEquipmentEntity>())
       {
         if (!this.EquipmentDescriptionList.Contains(lineEquipmentEntity.EquipmentNumberDescriptionText ?? ""))
           this.EquipmentDescriptionList.Add(lineEquipmentEntity.EquipmentNumberDescriptionText ?? "");

@@ -89,7 +89,7 @@ namespace NORREVO.App.PipelineMauiApp.ViewModels
 
     public PayrollStatusAddEditViewModel()
     {
-      this.SaveButton = (ICommand) new Command(new Action(this.OnSave));
+      this.SaveButton = new Command(this.OnSave);
       this.Title = "Change Status";
     }
 
@@ -104,9 +104,9 @@ namespace NORREVO.App.PipelineMauiApp.ViewModels
           this.SaveEnabled = false;
           this.IsSaving = true;
           this.PayrollDayItem.TsReadyForApproval = this.IsReady != false ? 1 : 0;
-          if (this.SupervisorList.Count > 0 && this.SupervisorList.Where<EmployeeStubEntity>((Func<EmployeeStubEntity, bool>) (x => x.EmpID == this.PayrollDayItem.TsSupervisorID)).Any<EmployeeStubEntity>())
+          if (this.SupervisorList.Count > 0 && this.SupervisorList.Where<EmployeeStubEntity>(x => x.EmpID == this.PayrollDayItem.TsSupervisorID).Any<EmployeeStubEntity>())
           {
-            this.PayrollDayItem.TsSupervisorName = this.SupervisorList.Where<EmployeeStubEntity>((Func<EmployeeStubEntity, bool>) (x => x.EmpID == this.PayrollDayItem.TsSupervisorID)).First<EmployeeStubEntity>().DisplayFirstOrCommonLast;
+            this.PayrollDayItem.TsSupervisorName = this.SupervisorList.Where<EmployeeStubEntity>(x => x.EmpID == this.PayrollDayItem.TsSupervisorID).First<EmployeeStubEntity>().DisplayFirstOrCommonLast;
           }
           else
           {
@@ -157,9 +157,9 @@ namespace NORREVO.App.PipelineMauiApp.ViewModels
       this.PickerEnabled = true;
       if (this.PayrollDayItem != null && this.PayrollDayItem.TsSupervisorID.IsNotNullOrEmptyOrWhitespace())
       {
-        if (this.SupervisorList.Count > 0 && this.SupervisorList.Where<EmployeeStubEntity>((Func<EmployeeStubEntity, bool>) (x => x.EmpID == this.PayrollDayItem.TsSupervisorID)).Any<EmployeeStubEntity>())
+        if (this.SupervisorList.Count > 0 && this.SupervisorList.Where<EmployeeStubEntity>(x => x.EmpID == this.PayrollDayItem.TsSupervisorID).Any<EmployeeStubEntity>())
         {
-          this.PayrollDayItem.TsSupervisorName = this.SupervisorList.Where<EmployeeStubEntity>((Func<EmployeeStubEntity, bool>) (x => x.EmpID == this.PayrollDayItem.TsSupervisorID)).First<EmployeeStubEntity>().DisplayFirstOrCommonLast;
+          this.PayrollDayItem.TsSupervisorName = this.SupervisorList.Where<EmployeeStubEntity>(x => x.EmpID == this.PayrollDayItem.TsSupervisorID).First<EmployeeStubEntity>().DisplayFirstOrCommonLast;
         }
         else
         {
@@ -232,31 +232,31 @@ namespace NORREVO.App.PipelineMauiApp.ViewModels
           IEnumerable<TimeSheetDaySumEntity> itemsCurrentPP = await this.PayrollEntryDaySumDataStore.GetItemListAsync(tmpDayItem.PayPeriod.ToString());
           IEnumerable<TimeSheetDaySumEntity> itemsLastPP = await this.PayrollEntryDaySumDataStore.GetItemListAsync((tmpDayItem.PayPeriod - 1).ToString());
           IEnumerable<EmployeeStubEntity> allSupes = await this.PayrollSupervisorsDataStore.GetItemsAsync(false);
-          foreach (TimeSheetDaySumEntity timeSheetDaySumEntity in itemsCurrentPP.Where<TimeSheetDaySumEntity>((Func<TimeSheetDaySumEntity, bool>) (x => x.TsSupervisorID.IsNotNullOrEmptyOrWhitespace())).OrderByDescending<TimeSheetDaySumEntity, DateTime>((Func<TimeSheetDaySumEntity, DateTime>) (x => x.TsWorkDate)).ToList<TimeSheetDaySumEntity>())
+          foreach (TimeSheetDaySumEntity timeSheetDaySumEntity in itemsCurrentPP.Where<TimeSheetDaySumEntity>(x => x.TsSupervisorID.IsNotNullOrEmptyOrWhitespace()).OrderByDescending<TimeSheetDaySumEntity, DateTime>(x => x.TsWorkDate).ToList<TimeSheetDaySumEntity>())
           {
             TimeSheetDaySumEntity item = timeSheetDaySumEntity;
-            if (!this.SupervisorList.Where<EmployeeStubEntity>((Func<EmployeeStubEntity, bool>) (x => x.EmpID == item.TsSupervisorID)).Any<EmployeeStubEntity>() && allSupes.Where<EmployeeStubEntity>((Func<EmployeeStubEntity, bool>) (x => x.EmpID == item.TsSupervisorID)).Any<EmployeeStubEntity>())
+            if (!this.SupervisorList.Where<EmployeeStubEntity>(x => x.EmpID == item.TsSupervisorID).Any<EmployeeStubEntity>() && allSupes.Where<EmployeeStubEntity>(x => x.EmpID == item.TsSupervisorID).Any<EmployeeStubEntity>())
             {
-              this.SupervisorList.Add(allSupes.Where<EmployeeStubEntity>((Func<EmployeeStubEntity, bool>) (x => x.EmpID == item.TsSupervisorID)).First<EmployeeStubEntity>());
-              this.SupervisorNames.Add(allSupes.Where<EmployeeStubEntity>((Func<EmployeeStubEntity, bool>) (x => x.EmpID == item.TsSupervisorID)).First<EmployeeStubEntity>().DisplayFirstOrCommonLast);
+              this.SupervisorList.Add(allSupes.Where<EmployeeStubEntity>(x => x.EmpID == item.TsSupervisorID).First<EmployeeStubEntity>());
+              this.SupervisorNames.Add(allSupes.Where<EmployeeStubEntity>(x => x.EmpID == item.TsSupervisorID).First<EmployeeStubEntity>().DisplayFirstOrCommonLast);
             }
           }
           if (this.SupervisorList.Count < 3)
           {
-            foreach (TimeSheetDaySumEntity timeSheetDaySumEntity in itemsLastPP.Where<TimeSheetDaySumEntity>((Func<TimeSheetDaySumEntity, bool>) (x => x.TsSupervisorID.IsNotNullOrEmptyOrWhitespace())).OrderByDescending<TimeSheetDaySumEntity, DateTime>((Func<TimeSheetDaySumEntity, DateTime>) (x => x.TsWorkDate)).ToList<TimeSheetDaySumEntity>())
+            foreach (TimeSheetDaySumEntity timeSheetDaySumEntity in itemsLastPP.Where<TimeSheetDaySumEntity>(x => x.TsSupervisorID.IsNotNullOrEmptyOrWhitespace()).OrderByDescending<TimeSheetDaySumEntity, DateTime>(x => x.TsWorkDate).ToList<TimeSheetDaySumEntity>())
             {
               TimeSheetDaySumEntity item = timeSheetDaySumEntity;
-              if (!this.SupervisorList.Where<EmployeeStubEntity>((Func<EmployeeStubEntity, bool>) (x => x.EmpID == item.TsSupervisorID)).Any<EmployeeStubEntity>() && allSupes.Where<EmployeeStubEntity>((Func<EmployeeStubEntity, bool>) (x => x.EmpID == item.TsSupervisorID)).Any<EmployeeStubEntity>())
+              if (!this.SupervisorList.Where<EmployeeStubEntity>(x => x.EmpID == item.TsSupervisorID).Any<EmployeeStubEntity>() && allSupes.Where<EmployeeStubEntity>(x => x.EmpID == item.TsSupervisorID).Any<EmployeeStubEntity>())
               {
-                this.SupervisorList.Add(allSupes.Where<EmployeeStubEntity>((Func<EmployeeStubEntity, bool>) (x => x.EmpID == item.TsSupervisorID)).First<EmployeeStubEntity>());
-                this.SupervisorNames.Add(allSupes.Where<EmployeeStubEntity>((Func<EmployeeStubEntity, bool>) (x => x.EmpID == item.TsSupervisorID)).First<EmployeeStubEntity>().DisplayFirstOrCommonLast);
+                this.SupervisorList.Add(allSupes.Where<EmployeeStubEntity>(x => x.EmpID == item.TsSupervisorID).First<EmployeeStubEntity>());
+                this.SupervisorNames.Add(allSupes.Where<EmployeeStubEntity>(x => x.EmpID == item.TsSupervisorID).First<EmployeeStubEntity>().DisplayFirstOrCommonLast);
               }
             }
           }
-          foreach (EmployeeStubEntity employeeStubEntity in allSupes.OrderBy<EmployeeStubEntity, string>((Func<EmployeeStubEntity, string>) (x => x.DisplayFirstOrCommonLast)).ToList<EmployeeStubEntity>())
+          foreach (EmployeeStubEntity employeeStubEntity in allSupes.OrderBy<EmployeeStubEntity, string>(x => x.DisplayFirstOrCommonLast).ToList<EmployeeStubEntity>())
           {
             EmployeeStubEntity item = employeeStubEntity;
-            if (!this.SupervisorList.Where<EmployeeStubEntity>((Func<EmployeeStubEntity, bool>) (x => x.EmpID == item.EmpID)).Any<EmployeeStubEntity>())
+            if (!this.SupervisorList.Where<EmployeeStubEntity>(x => x.EmpID == item.EmpID).Any<EmployeeStubEntity>())
             {
               this.SupervisorList.Add(item);
               this.SupervisorNames.Add(item.DisplayFirstOrCommonLast);

@@ -87,7 +87,7 @@ namespace NORREVO.App.PipelineMauiApp.ViewModels
           this.refreshMinutes = this.refreshedDateTime.Date != DateTime.Now.Date ? 0 : 1440;
         else
           this.refreshMinutes = 20;
-        if (forceRefresh || minutesSinceRefresh > (double) this.refreshMinutes || this.millItems == null || this.millItems.Count == 0)
+        if (forceRefresh || minutesSinceRefresh > this.refreshMinutes || this.millItems == null || this.millItems.Count == 0)
         {
           this.millItems.Clear();
           DateTime end = DateTime.Now.AddDays(1.0).Date;
@@ -109,7 +109,7 @@ namespace NORREVO.App.PipelineMauiApp.ViewModels
             int daysToMonday = monday - (int) DateTime.Now.DayOfWeek;
             if (daysToMonday > 0)
               daysToMonday -= 7;
-            start = DateTime.Now.AddDays((double) daysToMonday);
+            start = DateTime.Now.AddDays(daysToMonday);
           }
           else if (this._dateSpan == "Last Week")
           {
@@ -121,25 +121,25 @@ namespace NORREVO.App.PipelineMauiApp.ViewModels
             int daysToMonday = monday - (int) DateTime.Now.AddDays(-7.0).DayOfWeek;
             if (daysToMonday > 0)
               daysToMonday -= 7;
-            end = DateTime.Now.AddDays((double) daysToSunday);
+            end = DateTime.Now.AddDays(daysToSunday);
             daysToMonday -= 7;
-            start = DateTime.Now.AddDays((double) daysToMonday).Date;
+            start = DateTime.Now.AddDays(daysToMonday).Date;
           }
           else
           {
             end = DateTime.Now.AddDays(1.0).Date;
             start = DateTime.Now.AddDays(0.0).Date;
           }
-          foreach (PipeMillProductionEntity millItem in (await this.PipeMillProductionDataStore.GetItemsAsync(forceRefresh)).Where<PipeMillProductionEntity>((Func<PipeMillProductionEntity, bool>) (x => x.DateTimeStart >= start.Date && x.DateTimeEnd < end.Date.AddDays(1.0).Date)).ToList<PipeMillProductionEntity>())
+          foreach (PipeMillProductionEntity millItem in (await this.PipeMillProductionDataStore.GetItemsAsync(forceRefresh)).Where<PipeMillProductionEntity>(x => x.DateTimeStart >= start.Date && x.DateTimeEnd < end.Date.AddDays(1.0).Date).ToList<PipeMillProductionEntity>())
             this.millItems.Add(millItem);
-          int rolledMinutes = this.millItems.Sum<PipeMillProductionEntity>((Func<PipeMillProductionEntity, int>) (x => x.RolledMinutes));
+          int rolledMinutes = this.millItems.Sum<PipeMillProductionEntity>(x => x.RolledMinutes);
           int hours = Convert.ToInt32(Math.Floor(Convert.ToDouble(rolledMinutes / 60)));
           int minutes = rolledMinutes % 60;
-          this.RolledTimeText = string.Format("{0} hrs {1} mins", (object) hours, (object) minutes);
-          this.CoilCountText = this.millItems.Where<PipeMillProductionEntity>((Func<PipeMillProductionEntity, bool>) (x => x.NoOfPipe > 0)).ToList<PipeMillProductionEntity>().Count.ToString("n0");
-          this.PileCountText = this.millItems.Sum<PipeMillProductionEntity>((Func<PipeMillProductionEntity, int>) (x => x.NoOfPipe)).ToString("n0");
-          this.LengthSummaryText = (this.millItems.Sum<PipeMillProductionEntity>((Func<PipeMillProductionEntity, double>) (x => x.CalcLengthM)) * 3.28084).ToString("n0") + " ft / " + this.millItems.Sum<PipeMillProductionEntity>((Func<PipeMillProductionEntity, double>) (x => x.CalcLengthM)).ToString("n0") + " m";
-          this.WeightSummaryText = (this.millItems.Sum<PipeMillProductionEntity>((Func<PipeMillProductionEntity, double>) (x => x.DBWeight)) * 0.0005).ToString("n1") + " tons / " + this.millItems.Sum<PipeMillProductionEntity>((Func<PipeMillProductionEntity, double>) (x => x.DBWeight)).ToString("n0") + " lbs";
+          this.RolledTimeText = string.Format("{0} hrs {1} mins", hours, minutes);
+          this.CoilCountText = this.millItems.Where<PipeMillProductionEntity>(x => x.NoOfPipe > 0).ToList<PipeMillProductionEntity>().Count.ToString("n0");
+          this.PileCountText = this.millItems.Sum<PipeMillProductionEntity>(x => x.NoOfPipe).ToString("n0");
+          this.LengthSummaryText = (this.millItems.Sum<PipeMillProductionEntity>(x => x.CalcLengthM) * 3.28084).ToString("n0") + " ft / " + this.millItems.Sum<PipeMillProductionEntity>(x => x.CalcLengthM).ToString("n0") + " m";
+          this.WeightSummaryText = (this.millItems.Sum<PipeMillProductionEntity>(x => x.DBWeight) * 0.0005).ToString("n1") + " tons / " + this.millItems.Sum<PipeMillProductionEntity>(x => x.DBWeight).ToString("n0") + " lbs";
           this.refreshedDateTime = DateTime.Now;
         }
       }

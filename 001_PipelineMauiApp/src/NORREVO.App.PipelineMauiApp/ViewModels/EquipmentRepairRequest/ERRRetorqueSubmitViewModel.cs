@@ -43,7 +43,6 @@ namespace NORREVO.App.PipelineMauiApp.ViewModels.EquipmentRepairRequest
             {
                 this.IsBusy = true;
 
-                string? key = Retorque.TireRetorqueKey;
 
 
 
@@ -53,7 +52,7 @@ namespace NORREVO.App.PipelineMauiApp.ViewModels.EquipmentRepairRequest
                     ServiceResponse<bool> response = await PipelineAppWebClient.Client?.SubmitTireRetorque(Retorque);
                     if (response is null || !response.Data)
                     {
-                        Page? currentPage = Shell.Current as Page;
+                        Page? currentPage = Shell.Current;
                         currentPage?.DisplayAlert("Error", "Error Trying to save retorque", "Ok");
                         return false;
                     }
