@@ -25,10 +25,8 @@ namespace DevExpress.Maui.Core
 {
     public enum ThemeColor
     {
-        Primary, OnPrimary, Primary1, Primary7, Primary500Color, PrimaryDarkText, SecondaryColor, SecondaryContainer, Tertiary, TertiaryColor,
-        Surface, OnSurface, SurfaceVariant, OnSurfaceVariant, SurfaceContainer, SurfaceContainerHighest, Background, OnBackground, Background1,
-        Background2Color, BackgroundColor, PageBackground, Foreground, Outline, OutlineVariant, Error, OnError, Gray800, Gray900, WhiteLilac,
-        DesignSystem_Button_Secondary_Background, DesignSystem_Button_Secondary_Text
+        Primary, OnPrimary, PrimaryContainer, Secondary, SecondaryContainer, OnSecondaryContainer, Tertiary, Surface, OnSurface, SurfaceVariant,
+        OnSurfaceVariant, SurfaceContainer, SurfaceContainerHighest, Background, OnBackground, Outline, OutlineVariant, Error, OnError
     }
 
     public enum DataSortOrder { None, Ascending, Descending }
@@ -44,10 +42,10 @@ namespace DevExpress.Maui.Core
 
         public Color ProvideValue(IServiceProvider serviceProvider) => Key switch
         {
-            ThemeColor.Primary or ThemeColor.Primary1 or ThemeColor.Primary7 or ThemeColor.Primary500Color or ThemeColor.Tertiary => Color.FromArgb("#6750A4"),
-            ThemeColor.OnPrimary or ThemeColor.OnError or ThemeColor.Surface or ThemeColor.Background or ThemeColor.PageBackground or ThemeColor.WhiteLilac => Colors.White,
-            ThemeColor.OnSurface or ThemeColor.OnBackground or ThemeColor.Foreground or ThemeColor.PrimaryDarkText or ThemeColor.Gray900 => Color.FromArgb("#1C1B1F"),
-            ThemeColor.OnSurfaceVariant or ThemeColor.Outline or ThemeColor.Gray800 => Color.FromArgb("#49454F"),
+            ThemeColor.Primary or ThemeColor.Tertiary => Color.FromArgb("#6750A4"),
+            ThemeColor.OnPrimary or ThemeColor.OnError or ThemeColor.Surface or ThemeColor.Background => Colors.White,
+            ThemeColor.OnSurface or ThemeColor.OnBackground => Color.FromArgb("#1C1B1F"),
+            ThemeColor.OnSurfaceVariant or ThemeColor.Outline => Color.FromArgb("#49454F"),
             ThemeColor.SurfaceContainer or ThemeColor.SurfaceContainerHighest or ThemeColor.SurfaceVariant or ThemeColor.OutlineVariant => Color.FromArgb("#E7E0EC"),
             ThemeColor.Error => Color.FromArgb("#B3261E"),
             _ => Colors.Gray
