@@ -4,7 +4,6 @@ using System.Threading.Tasks;
 using System.IO;
 using System.Net.Http;
 
-using NORREVO.App.PipelineMauiApp.Platforms.iOS.Services;
 using NORREVO.Common;
 using NORREVO.App.PipelineMauiApp.Services;
 using System.Web;

@@ -2,6 +2,7 @@ using NORREVO.App.PipelineMauiApp.DataStore;
 using NORREVO.App.PipelineMauiApp.Models;
 using NORREVO.Common;
 using NORREVO.Entities;
+using NORREVO.Support.UiSupport;
 using Microsoft.Maui.Controls;
 using System;
 using System.Collections.Generic;
@@ -259,14 +260,14 @@ namespace NORREVO.App.PipelineMauiApp.ViewModels
                         CalendarItems.Add(new CalendarItem()
                         {
                             Id = CalendarItems.Count(),
-                            AppointmentType = 0,
+                            AppointmentType = AppointmentType.Normal,
                             AllDay = false,
                             Start = data.Date,
                             End = data.Date.AddHours(24),
                             Subject = data.Description,
                             Description = data.SchHolID.ToString() ?? "",
                             Location = "Canada",
-                            Status = 0,
+                            Status = AppointmentStatus.Free,
                             Label = 1,
                             CalendarId = 0,
                             PactKey = data.SchHolID.ToString(),
@@ -378,14 +379,14 @@ namespace NORREVO.App.PipelineMauiApp.ViewModels
             return await Task.FromResult(new CalendarItem()
             {
                 Id = CalendarItems.Count(),
-                AppointmentType = 0,
+                AppointmentType = AppointmentType.Normal,
                 AllDay = false,
                 Start = item.ScheduledDateTime,
                 End = item.ScheduledDateTime.AddHours(12),
                 Subject = subject,
                 Description = item.WorkScheduleID.ToString() ?? "",
                 Location = item.BaseName ?? "",
-                Status = 0,
+                Status = AppointmentStatus.Free,
                 Label = label,
                 CalendarId = 0,
                 PactKey = item.WorkScheduleID.ToString(),
@@ -403,14 +404,14 @@ namespace NORREVO.App.PipelineMauiApp.ViewModels
                 return await Task.FromResult(new CalendarItem()
                 {
                     Id = CalendarItems.Count(),
-                    AppointmentType = 0,
+                    AppointmentType = AppointmentType.Normal,
                     AllDay = false,
                     Start = item.SchStartTime,
                     End = item.SchEndTime,
                     Subject = item.SchLocation ?? "",
                     Description = item.EmpSchID.ToString() ?? "",
                     Location = item.SchLocation ?? "",
-                    Status = 0,
+                    Status = AppointmentStatus.Free,
                     Label = Label,
                     CalendarId = 0,
                     PactKey = item.EmpSchID.ToString(),
@@ -469,14 +470,14 @@ namespace NORREVO.App.PipelineMauiApp.ViewModels
                 return await Task.FromResult(new CalendarItem()
                 {
                     Id = CalendarItems.Count(),
-                    AppointmentType = 0,
+                    AppointmentType = AppointmentType.Normal,
                     AllDay = true,
                     Start = item.StartingDate.Value,
                     End = item.EndingDate.Value.AddDays(0),
                     Subject = "Vacation - " + Status,
                     Description = item.EmpVacationRequestKey.ToString() ?? "",
                     Location = "",
-                    Status = 0,
+                    Status = AppointmentStatus.Free,
                     Label = label,
                     CalendarId = 0,
                     PactKey = item.EmpVacationRequestKey.ToString(),
@@ -514,14 +515,14 @@ namespace NORREVO.App.PipelineMauiApp.ViewModels
             return await Task.FromResult(new CalendarItem()
             {
                 Id = CalendarItems.Count(),
-                AppointmentType = 0,
+                AppointmentType = AppointmentType.Normal,
                 AllDay = false,
                 Start = start,
                 End = end,
                 Subject = "Payroll - " + item.TsHoursEnt.ToString() + " Hrs - " + Status,
                 Description = item.HEmpTID.ToString() ?? "",
                 Location = "",
-                Status = 0,
+                Status = AppointmentStatus.Free,
                 Label = Label,
                 CalendarId = 0,
                 PactKey = item.HEmpTID.ToString(),

@@ -1,4 +1,4 @@
-namespace NORREVO.App.PipelineMauiApp.Platforms.iOS.Services
+namespace NORREVO.App.PipelineMauiApp.Services
 {
     public class FileLauncherService
     {

@@ -6,7 +6,7 @@ using Microsoft.Maui.ApplicationModel;
 using Microsoft.Maui.Storage;
 using NORREVO.App.PipelineMauiApp.Services;
 
-namespace NORREVO.App.PipelineMauiApp.Platforms.iOS.Services
+namespace NORREVO.App.PipelineMauiApp.Services
 {
 
     public class FileLauncherService
