@@ -106,13 +106,13 @@ namespace NORREVO.App.PipelineMauiApp.DataStore
 
 
             public static string SupportEmail { get; set; } = "support@company.example";
-            public static string SupportSubject { get; set; } = "Pipeline Support from " + Employee.Name;
-            public static string SupportBody { get; set; } = "Support ticket created for " + Employee.Name + " \r\n\r\n Please detail your problem below:\r\n";
+            public static string SupportSubject => "Pipeline Support from " + Employee.Name;
+            public static string SupportBody => "Support ticket created for " + Employee.Name + " \r\n\r\n Please detail your problem below:\r\n";
 
 
         public static string ResearchAndDevelopmentEmail { get; set; } = "rad@company.example";
-        public static string ResearchAndDevelopmentSubject { get; set; } = "Pipeline R&D from " + Employee.Name;
-        public static string ResearchAndDevelopmentBody { get; set; } = "R&D ticket created for " + Employee.Name + " \r\n\r\n Please detail your problem below:\r\n";
+        public static string ResearchAndDevelopmentSubject => "Pipeline R&D from " + Employee.Name;
+        public static string ResearchAndDevelopmentBody => "R&D ticket created for " + Employee.Name + " \r\n\r\n Please detail your problem below:\r\n";
 
 
             public static FuelTransactionEntity FuelTransaction { get; set; } = new FuelTransactionEntity();

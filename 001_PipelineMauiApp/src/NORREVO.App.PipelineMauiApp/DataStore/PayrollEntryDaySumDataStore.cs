@@ -58,8 +58,10 @@ public class PayrollEntryDaySumDataStore : IDataStore<TimeSheetDaySumEntity>
                 ret = false;
             }
         }
-        catch (Exception)
+        catch (Exception ex)
         {
+            await Shell.Current.DisplayAlert("Error", ex.Message, "OK");
+            ret = false;
         }
 
         return await Task.FromResult(ret);

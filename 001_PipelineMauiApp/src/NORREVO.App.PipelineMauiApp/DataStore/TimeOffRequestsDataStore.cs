@@ -50,8 +50,10 @@ namespace NORREVO.App.PipelineMauiApp.DataStore
                     ret = false;
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                await Shell.Current.DisplayAlert("Error", ex.Message, "OK");
+                ret = false;
             }
             return await Task.FromResult(ret);
         }
@@ -116,8 +118,10 @@ namespace NORREVO.App.PipelineMauiApp.DataStore
                     ret = false;
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                await Shell.Current.DisplayAlert("Error", ex.Message, "OK");
+                ret = false;
             }
             return await Task.FromResult(ret);
         }

@@ -60,7 +60,8 @@ public class BaseViewModel : BaseNotifyViewModel
 
         double scale = (double)maxSide / Math.Max(bitmap.Width, bitmap.Height);
         using var resized = bitmap.Resize(new SKImageInfo((int)(bitmap.Width * scale), (int)(bitmap.Height * scale)), new SKSamplingOptions(SKFilterMode.Linear));
-        using var data = SKImage.FromBitmap(resized ?? bitmap).Encode(SKEncodedImageFormat.Jpeg, 80);
+        using var image = SKImage.FromBitmap(resized ?? bitmap);
+        using var data = image.Encode(SKEncodedImageFormat.Jpeg, 80);
         return new MemoryStream(data.ToArray());
     }
 

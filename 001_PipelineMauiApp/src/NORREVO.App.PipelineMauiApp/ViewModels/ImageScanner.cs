@@ -94,8 +94,8 @@ namespace NORREVO.App.PipelineMauiApp.ViewModels
             if (photo != null)
             {
                 if (Streams.Any()) { Streams.RemoveAt(0); }
-                var imageStream = await photo.OpenReadAsync();
-                Stream downsizedStream = await DownSizeImage(imageStream);
+                using var imageStream = await photo.OpenReadAsync();
+                using Stream downsizedStream = await DownSizeImage(imageStream);
                 Streams.Add(new ImageStreamItem()
                 {
                     StreamOfImage = new MemoryStream(),
@@ -208,7 +208,7 @@ namespace NORREVO.App.PipelineMauiApp.ViewModels
             }
             finally
             {
-                HasImage = true;
+                HasImage = Streams.Count > 0;
                 IsBusy = false;
             }
         }

@@ -231,7 +231,7 @@ namespace NORREVO.App.PipelineMauiApp.ViewModels
                         await PipelineAppWebClient.Client.SendPasswordResetCode(
                             new TwoFactorEntity()
                             {
-                                NewCorpID = Int32.Parse(EmployeeNumber.Trim()),
+                                NewCorpID = Int32.Parse(new string(EmployeeNumber.Where(char.IsDigit).ToArray())),
                                 DeviceID = GlobalData.DeviceInformation.DUserIdPact
                             });
 
@@ -307,7 +307,7 @@ namespace NORREVO.App.PipelineMauiApp.ViewModels
                     {
                         if (serverResponse.Success)
                         {
-                            if (serverResponse.Data.Contains("Error"))
+                            if (serverResponse.Data?.Contains("Error") == true)
                             {
                                 await Shell.Current.DisplayAlert("Error", serverResponse.Data, "OK");
                                 await Navigation.GoBackAsync();
@@ -369,7 +369,7 @@ namespace NORREVO.App.PipelineMauiApp.ViewModels
                         await PipelineAppWebClient.Client.CheckPasswordResetCode(
                             new TwoFactorEntity()
                             {
-                                NewCorpID = Int32.Parse(EmployeeNumber.Trim()),
+                                NewCorpID = correctedEmpNumber,
                                 DeviceID = GlobalData.DeviceInformation.DUserIdPact,
                                 GeneratedCode = correctedCode
                             });
@@ -427,9 +427,9 @@ namespace NORREVO.App.PipelineMauiApp.ViewModels
                         await PipelineAppWebClient.Client.ResetUserPasswordWithTwoFactor(
                             new TwoFactorEntity()
                             {
-                                NewCorpID = Int32.Parse(EmployeeNumber.Trim()),
+                                NewCorpID = Int32.Parse(new string(EmployeeNumber.Where(char.IsDigit).ToArray())),
                                 DeviceID = GlobalData.DeviceInformation.DUserIdPact,
-                                GeneratedCode = ResetCode,
+                                GeneratedCode = new string(ResetCode.Where(char.IsDigit).ToArray()),
                                 OtherText = NewPassword1
                             });
 

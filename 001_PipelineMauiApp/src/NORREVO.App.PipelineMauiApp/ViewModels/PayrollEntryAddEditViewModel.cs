@@ -278,7 +278,7 @@ namespace NORREVO.App.PipelineMauiApp.ViewModels
                         EmployeeNote = PayrollDayItem.TsEmpNotes.IsNullOrEmptyOrWhitespace() == true ? String.Empty : PayrollDayItem.TsEmpNotes;
                         HasEmpNote = !PayrollDayItem.TsEmpNotes.IsNullOrEmptyOrWhitespace();
                         HasSubsistance = PayrollDayItem.TsSubsistance > 0 ? true : false;
-                        canEditStatusSupervisor = PayrollDayItem.IsReadOnlyEnum == TimeEntryReadonlyFlag.enum_IsNotReadOnly ? true : false;
+                        CanEditStatusSupervisor = PayrollDayItem.IsReadOnlyEnum == TimeEntryReadonlyFlag.enum_IsNotReadOnly ? true : false;
 
                         this.Shift1StartTime = PayrollDayItem.TsWorkDate.Date + new TimeSpan(7, 0, 0);
                         this.Shift1EndTime = PayrollDayItem.TsWorkDate.Date + new TimeSpan(16, 0, 0);

@@ -773,7 +773,7 @@ namespace NORREVO.App.PipelineMauiApp.ViewModels
         this.CostCodeList = costCodeLookUps.ToList<PipeLineEmpTimeCostCodeLookUpEntity>();
       }
       this.CostCodeDescriptionList.Clear();
-      if (this.JobRecentList.Count > 0 && !this.selectedJob.JobId.IsNullOrEmptyOrWhitespace())
+      if (this.JobRecentList.Count > 0 && this.selectedJob != null && !this.selectedJob.JobId.IsNullOrEmptyOrWhitespace())
       {
         foreach (JobCostCodeRecentEntity tmp in this.JobRecentList.OrderBy<JobCostCodeRecentEntity, int>(x => x.CostCodeNumeric).ThenBy<JobCostCodeRecentEntity, string>(x => x.CostCodeText).ToList<JobCostCodeRecentEntity>())
         {

@@ -541,7 +541,10 @@ public class PayrollShiftAddEditViewModel : BaseViewModel, IQueryAttributable
         try
         {
             if (id.IsNullOrEmptyOrWhitespace())
+            {
                 await Navigation.GoBackAsync();
+                return;
+            }
             var totalHours = 0.0;
             var shifts = new List<EmpTimeStartEndTEntity>();
 

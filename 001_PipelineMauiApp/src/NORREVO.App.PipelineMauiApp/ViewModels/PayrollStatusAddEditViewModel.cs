@@ -215,7 +215,10 @@ namespace NORREVO.App.PipelineMauiApp.ViewModels
       {
         this.IsBusy = true;
         if (id.IsNullOrEmptyOrWhitespace())
+        {
           await this.Navigation.GoBackAsync();
+          return;
+        }
         this.Title = "Change Status and Supervisor";
         if (this.PayrollDayItem.HEmpTID.IsNullOrEmptyOrWhitespace())
         {

@@ -347,6 +347,7 @@ namespace NORREVO.App.PipelineMauiApp.ViewModels
             {
                 if (IsBusy) return;
 
+                IsBusy = true;
                 if (_pageSelection != Shell.Current.CurrentItem.CurrentItem.Title)
                 {
                     _pageSelection = Shell.Current.CurrentItem.CurrentItem.Title;
@@ -360,7 +361,6 @@ namespace NORREVO.App.PipelineMauiApp.ViewModels
                     await Load();
                 }
 
-                IsBusy = true;
                 return;
             }
             catch (Exception)
@@ -424,11 +424,11 @@ namespace NORREVO.App.PipelineMauiApp.ViewModels
                 TimeApprovalList = vec.OrderBy(x => x.LastName).ThenBy(x => x.FirstName).ThenBy(x => x.WorkDate).ToList();
             }
 
+            TimeApprovalList.RemoveAll(x => x.EmpID == GlobalData.PactInformation.Employee.EmployeeID);
             if (TimeApprovalList.Count > 0)
             {
                 HasRecords = true;
                 HasNoRecords = false;
-                TimeApprovalList.RemoveAll(x => x.EmpID == GlobalData.PactInformation.Employee.EmployeeID);
                 await ShowNextRecord();
             }
             else

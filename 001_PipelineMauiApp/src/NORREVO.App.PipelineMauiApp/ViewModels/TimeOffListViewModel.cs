@@ -47,6 +47,7 @@ public class TimeOffListViewModel : BaseViewModel
         try
         {
             vacationItems.Clear();
+            vacationWrapItem.Clear();
             var requestItems = (from p in await TimeOffRequestsDataStore.GetItemsAsync(false)
                                 orderby p.StartingDate.Value.Date descending, p.RequestDate descending
                                 select p).ToList();
@@ -85,14 +86,14 @@ public class TimeOffListViewModel : BaseViewModel
                     case VacationRequestStatus.Requested:
                         vacationItem.Icon = "\uEF64";
                         vacationItem.IconColor = Colors.Grey;
-                        vacationItem.Icon = "\uEF64";
-                        vacationItem.IconColor = Colors.Grey;
+                        vacationItem.RequestIcon = "\uEF64";
+                        vacationItem.RequestIconColor = Colors.Grey;
                         break;
                     case VacationRequestStatus.InProcessingByApprover:
                         vacationItem.Icon = "\uEF64";
                         vacationItem.IconColor = Colors.Grey;
-                        vacationItem.Icon = "\uEF64";
-                        vacationItem.IconColor = Colors.Grey;
+                        vacationItem.RequestIcon = "\uEF64";
+                        vacationItem.RequestIconColor = Colors.Grey;
                         break;
                     case VacationRequestStatus.ProcessedByApprover:
                         vacationItem.Icon = "\uE834";

@@ -48,7 +48,7 @@ public partial class NorrevoLocationPage : ContentPage
 	}
 	async void OnDirectionsClick(object? sender, EventArgs e)
 	{
-		var address = $"{viewModel.SelectedEntity?.Latitude},{viewModel.SelectedEntity?.Longitude}";
+		var address = FormattableString.Invariant($"{viewModel.SelectedEntity?.Latitude},{viewModel.SelectedEntity?.Longitude}");
 		await Launcher.OpenAsync("https://www.google.com/maps/dir/?api=1&destination=" + address + "&travelmode=driving");
 	}
 }
