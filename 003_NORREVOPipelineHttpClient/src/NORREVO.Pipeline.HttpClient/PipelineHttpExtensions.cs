@@ -77,7 +77,7 @@ namespace NORREVO.Pipeline.HttpClient
         {
             if (System.IO.File.Exists(fileName))
             {
-                using (var fileStream = new System.IO.FileStream(fileName, System.IO.FileMode.Open))
+                using (var fileStream = new System.IO.FileStream(fileName, System.IO.FileMode.Open, System.IO.FileAccess.Read))
                 {
                    return await UploadFile<T>(client,requestUri,fileStream,keys,fileName);                  
                 }
