@@ -82,7 +82,7 @@ namespace NORREVO.Pipeline.Tests.Common
             Assert.Equal("T12-Truck-2020", SharedFunctions.EquipmentDisplayName("T12", "Truck", "2020"));
             Assert.Equal("T12-2020", SharedFunctions.EquipmentDisplayName("T12", " ", "2020"));
             Assert.Equal("No perceptible name", SharedFunctions.EquipmentDisplayName(null, "", " "));
-            Assert.Equal("May 17, 2024 14:05 PM", new DateTime(2024, 5, 17, 14, 5, 0).RenderPactDateTimeFormat());
+            Assert.Equal("May 17, 2024 02:05 PM", new DateTime(2024, 5, 17, 14, 5, 0).RenderPactDateTimeFormat());
             Assert.Equal("Report Printed Date: " + DateTime.Now.ToString("MMM dd, yyyy"), SharedFunctions.DateStringInPactFormat());
             Assert.Equal("HV7", SharedFunctions.PropertlyFormatFieldTicketNumber("7", FieldTicketType.Hydrovac));
             Assert.Equal("FT7", SharedFunctions.PropertlyFormatFieldTicketNumber("FT7", FieldTicketType.FieldTicket));

@@ -249,7 +249,7 @@ namespace NORREVO.Common
 
             lock (_OldSchoolLock)
             {
-                if ((currtime - _LastTime).TotalSeconds < 1)
+                if (currtime.Ticks / TimeSpan.TicksPerSecond == _LastTime.Ticks / TimeSpan.TicksPerSecond)
                 {
                     _LastIndex++;
                     idx = _LastIndex;

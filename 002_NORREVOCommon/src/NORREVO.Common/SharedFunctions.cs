@@ -68,7 +68,7 @@ namespace NORREVO.Common
 
         public static string DateTimeStringInPactFormat()
         {
-            return string.Format(string.Format("Report Printed Date: {0}0:{2}{1}", "{", "}", "MMM dd, yyyy HH:mm tt"), DateTime.Now);
+            return string.Format(string.Format("Report Printed Date: {0}0:{2}{1}", "{", "}", "MMM dd, yyyy hh:mm tt"), DateTime.Now);
         }
 
         public static string EquipmentDisplayName(string NORREVOUnitNo, string VehicleDescription, string VehicleYear)

@@ -27,7 +27,7 @@ namespace NORREVO.Common
                 StringBuilder UnitNo = new StringBuilder();
 
                 //Get the unit number prefix.
-                string UnitNumberPrefix = GetUnitNumberPrefix(NORREVOUnitNumber.Trim());
+                string UnitNumberPrefix = GetUnitNumberPrefix(NORREVOUnitNumber?.Trim());
 
                 if (!string.IsNullOrWhiteSpace(UnitNumberPrefix))
                 {
@@ -35,7 +35,7 @@ namespace NORREVO.Common
                 }
 
                 //Get number
-                string UnitNumberNumeric = UnitNumberNumericPortionPadded(NORREVOUnitNumber.Trim());
+                string UnitNumberNumeric = UnitNumberNumericPortionPadded(NORREVOUnitNumber?.Trim());
 
                 if (!string.IsNullOrWhiteSpace(UnitNumberNumeric))
                 {
@@ -43,7 +43,7 @@ namespace NORREVO.Common
                 }
 
                 //get suffix
-                string UnitSuffix = UnitNumberSuffix(NORREVOUnitNumber.Trim());
+                string UnitSuffix = UnitNumberSuffix(NORREVOUnitNumber?.Trim());
 
                 if (!string.IsNullOrWhiteSpace(UnitSuffix))
                 {

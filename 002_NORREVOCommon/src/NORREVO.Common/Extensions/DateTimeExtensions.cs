@@ -6,7 +6,7 @@ namespace NORREVO.Common
     {
         public static string RenderPactDateTimeFormat(this DateTime input)
         {
-            return input.ToString("MMM dd, yyyy HH:mm tt");
+            return input.ToString("MMM dd, yyyy hh:mm tt");
         }
     }
 }
