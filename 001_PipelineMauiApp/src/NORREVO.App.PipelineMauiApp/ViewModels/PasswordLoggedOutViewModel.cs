@@ -225,13 +225,15 @@ namespace NORREVO.App.PipelineMauiApp.ViewModels
             {
                 
                 
-                if(int.Parse(new string(EmployeeNumber.Where(char.IsDigit).ToArray())).ToString().Length == 5)
+                int correctedEmpNumber = Int32.Parse(new string(EmployeeNumber.Where(char.IsDigit).ToArray()));
+
+                if(correctedEmpNumber.ToString().Length == 5)
                 {
                     ServiceResponse<string> serverResponse =
                         await PipelineAppWebClient.Client.SendPasswordResetCode(
                             new TwoFactorEntity()
                             {
-                                NewCorpID = Int32.Parse(new string(EmployeeNumber.Where(char.IsDigit).ToArray())),
+                                NewCorpID = correctedEmpNumber,
                                 DeviceID = GlobalData.DeviceInformation.DUserIdPact
                             });
 
